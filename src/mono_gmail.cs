@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Net;
+using System.Net.Mail;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+
+public class mono_gmail : MonoBehaviour
+{
+
+
+
+    public static mono_gmail instance;
+
+    private void Awake()
+    {
+        if (instance != null) { Debug.Log("More than one instance of mono_gmail found!"); }
+        instance = this;
+    }
+
+
+    public void SendEmail()
+    {
+        MailMessage mail = new MailMessage();
+
+        mail.From = new MailAddress("bugreports@mail.example");
+        mail.To.Add("bugreports@mail.example");
+        mail.Subject = "Bug Report";
+        mail.Body = ReportBug.instance.inputfield.text;
+
+        SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
+        smtpServer.Port = 587;
+        smtpServer.Credentials = new System.Net.NetworkCredential("bugreports@mail.example", "YOUR_SMTP_PASSWORD") as ICredentialsByHost;
+        smtpServer.EnableSsl = true;
+        ServicePointManager.ServerCertificateValidationCallback = delegate (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
+        smtpServer.Send(mail);
+    }
+}
