@@ -11,6 +11,8 @@ public class mono_gmail : MonoBehaviour
 
 
     public static mono_gmail instance;
+    public string smtpHost = "smtp.gmail.com";
+    public int smtpPort = 587;
 
     private void Awake()
     {
@@ -28,8 +30,8 @@ public class mono_gmail : MonoBehaviour
         mail.Subject = "Bug Report";
         mail.Body = ReportBug.instance.inputfield.text;
 
-        SmtpClient smtpServer = new SmtpClient("smtp.gmail.com");
-        smtpServer.Port = 587;
+        SmtpClient smtpServer = new SmtpClient(smtpHost);
+        smtpServer.Port = smtpPort;
         smtpServer.Credentials = new System.Net.NetworkCredential("bugreports@mail.example", "YOUR_SMTP_PASSWORD") as ICredentialsByHost;
         smtpServer.EnableSsl = true;
         ServicePointManager.ServerCertificateValidationCallback = delegate (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };

@@ -1,0 +1,52 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Small helpers for the scene builders: objects, children, and a component's empty UI fields.
+public static class SceneKit
+{
+    public static GameObject Make(string name, GameObject parent = null, string tag = null)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) { go.transform.SetParent(parent.transform, false); }
+        if (tag != null) { go.tag = tag; }
+        return go;
+    }
+
+    public static T Add<T>(string name, GameObject parent = null) where T : Component => Make(name, parent).AddComponent<T>();
+
+    public static Text Label(string name, GameObject parent, string text = "")
+    {
+        Text label = Add<Text>(name, parent);
+        label.text = text;
+        return label;
+    }
+
+    public static Button Button(string name, GameObject parent, Action onClick)
+    {
+        Button button = Add<Button>(name, parent);
+        if (onClick != null) { button.onClick.AddListener(() => onClick()); }
+        return button;
+    }
+
+    // Gives every empty public Text, Image, Button, InputField, SpriteRenderer and GameObject field of
+    // the component a new child object named after the field, as the scene file would have wired it.
+    public static T Fill<T>(T component) where T : Component
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object value = field.GetValue(component);
+            if (value is UnityEngine.Object o && o != null) { continue; }
+            GameObject child = null;
+            if (field.FieldType == typeof(GameObject)) { child = Make(field.Name, component.gameObject); field.SetValue(component, child); }
+            else if (field.FieldType == typeof(Text) || field.FieldType == typeof(Image) || field.FieldType == typeof(Button)
+                || field.FieldType == typeof(InputField) || field.FieldType == typeof(SpriteRenderer))
+            {
+                child = Make(field.Name, component.gameObject);
+                field.SetValue(component, child.AddComponent(field.FieldType));
+            }
+        }
+        return component;
+    }
+}
