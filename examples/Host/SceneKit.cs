@@ -30,8 +30,9 @@ public static class SceneKit
         return button;
     }
 
-    // Gives every empty public Text, Image, Button, InputField, SpriteRenderer and GameObject field of
-    // the component a new child object named after the field, as the scene file would have wired it.
+    // Gives every empty public Text, Image, Button, InputField, SpriteRenderer, SpriteMask and GameObject
+    // field of the component a new child object named after the field, as the scene file would have
+    // wired it; an empty array of components becomes an empty array.
     public static T Fill<T>(T component) where T : Component
     {
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -41,10 +42,14 @@ public static class SceneKit
             GameObject child = null;
             if (field.FieldType == typeof(GameObject)) { child = Make(field.Name, component.gameObject); field.SetValue(component, child); }
             else if (field.FieldType == typeof(Text) || field.FieldType == typeof(Image) || field.FieldType == typeof(Button)
-                || field.FieldType == typeof(InputField) || field.FieldType == typeof(SpriteRenderer))
+                || field.FieldType == typeof(InputField) || field.FieldType == typeof(SpriteRenderer) || field.FieldType == typeof(SpriteMask))
             {
                 child = Make(field.Name, component.gameObject);
                 field.SetValue(component, child.AddComponent(field.FieldType));
+            }
+            else if (field.FieldType.IsArray && value == null && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
+            {
+                field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
             }
         }
         return component;

@@ -42,8 +42,6 @@ namespace UnityEngine
                 EngineLoop.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -1,11 +1,10 @@
 // Stand-in for the game engine's Transform: positions follow the parent chain (no rotation or scale applied); only what the game's scripts and the host call.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 local;
         internal Transform parentT;
@@ -60,7 +59,5 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 }
