@@ -18,5 +18,6 @@ public static partial class Scenes
         SceneManager.Register(Home, BuildHome);
         SceneManager.Register(Gauntlet, BuildGauntlet);
         SceneManager.Register(Battle, BuildBattle);
+        RegisterSkills();
     }
 }

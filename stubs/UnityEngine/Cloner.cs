@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(object) && !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0)
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false))
                         f.SetValue(to, Map(f.GetValue(from), map));
         }
 
@@ -102,7 +102,7 @@ namespace UnityEngine
             if (value is Delegate d)
                 return Delegate.Combine(d.GetInvocationList().Select(x =>
                     x.Target is Object o && map.TryGetValue(o, out object target) ? Delegate.CreateDelegate(x.GetType(), target, x.Method) : x).ToArray());
-            if ((type.Attributes & TypeAttributes.Serializable) != 0)
+            if (type.IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = copy;

@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<GameObject> all = new List<GameObject>();
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         static readonly List<Invocation> invokes = new List<Invocation>();
-        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), (MethodInfo, int)> methods = new Dictionary<(Type, string, bool), (MethodInfo, int)>();
         static readonly LoopScheduler scheduler = new LoopScheduler();
         static readonly TaskFactory factory = new TaskFactory(scheduler);
         static int building;
@@ -106,9 +106,24 @@ namespace UnityEngine
             SceneManager.LoadPending();
         }
 
-        // MonoBehaviours of live active objects, parents first.
-        static List<MonoBehaviour> Behaviours() =>
-            Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        static List<MonoBehaviour> Behaviours() => Active<MonoBehaviour>();
+
+        // The components of type T on live active objects, parents first.
+        internal static List<T> Active<T>() where T : Component
+        {
+            var list = new List<T>();
+            foreach (GameObject root in all)
+                if (root.transform.parentT is null && root.active && root.IsLive) Collect(root, list);
+            return list;
+        }
+
+        static void Collect<T>(GameObject go, List<T> list) where T : Component
+        {
+            foreach (Component c in go.components)
+                if (c is T t) list.Add(t);
+            foreach (Transform child in go.transform.children)
+                if (child.go.active) Collect(child.go, list);
+        }
 
         static void Each(string method)
         {
@@ -300,11 +315,11 @@ namespace UnityEngine
 
         internal static object Call(Component c, string method, object arg = null, bool hasArg = false)
         {
-            MethodInfo info = Find(c.GetType(), method, hasArg);
+            var (info, parameters) = Find(c.GetType(), method, hasArg);
             if (info == null) return null;
             try
             {
-                return info.Invoke(c, info.GetParameters().Length == 0 ? null : new[] { arg });
+                return info.Invoke(c, parameters == 0 ? null : new[] { arg });
             }
             catch (TargetInvocationException e)
             {
@@ -317,16 +332,17 @@ namespace UnityEngine
             return null;
         }
 
-        static MethodInfo Find(Type type, string method, bool hasArg)
+        static (MethodInfo, int) Find(Type type, string method, bool hasArg)
         {
-            if (methods.TryGetValue((type, method, hasArg), out MethodInfo found)) return found;
+            if (methods.TryGetValue((type, method, hasArg), out var found)) return found;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+            MethodInfo info = null;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && info == null; t = t.BaseType)
             {
                 var candidates = t.GetMethods(flags).Where(m => m.Name == method && m.GetParameters().Length <= 1).ToList();
-                found = candidates.FirstOrDefault(m => m.GetParameters().Length == (hasArg ? 1 : 0)) ?? candidates.FirstOrDefault();
+                info = candidates.FirstOrDefault(m => m.GetParameters().Length == (hasArg ? 1 : 0)) ?? candidates.FirstOrDefault();
             }
-            return methods[(type, method, hasArg)] = found;
+            return methods[(type, method, hasArg)] = (info, info?.GetParameters().Length ?? 0);
         }
 
         static void Guard(Action action)

@@ -71,12 +71,17 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => EngineLoop.SendMessage(this, methodName, value, true);
 
         // This object and everything under it, parents first.
-        internal static IEnumerable<GameObject> Tree(GameObject go)
+        internal static List<GameObject> Tree(GameObject go)
         {
-            yield return go;
-            foreach (Transform child in go.transform.children.ToList())
-                foreach (GameObject g in Tree(child.gameObject))
-                    yield return g;
+            var list = new List<GameObject>();
+            AddTree(go, list);
+            return list;
+        }
+
+        static void AddTree(GameObject go, List<GameObject> list)
+        {
+            list.Add(go);
+            foreach (Transform child in go.transform.children) AddTree(child.gameObject, list);
         }
 
         // A name, or a path of names from a root ("Canvas/Panel/Text"); active objects only.

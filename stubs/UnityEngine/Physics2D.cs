@@ -58,14 +58,13 @@ namespace UnityEngine
 
         public static void Step(float dt)
         {
-            var objects = EngineLoop.Objects.Where(g => g.activeInHierarchy).ToList();
-            foreach (Rigidbody2D body in objects.SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D body in EngineLoop.Active<Rigidbody2D>())
             {
                 body.velocity += new Vector2(0, Gravity * body.gravityScale * dt);
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
 
-            var colliders = objects.SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.isEnabled).ToList();
+            var colliders = EngineLoop.Active<Collider2D>().Where(c => c.isEnabled).ToList();
             var now = new Dictionary<(long, long), (Collider2D a, Collider2D b)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)

@@ -1,6 +1,5 @@
+// "Home" scene builder.
 public static partial class Scenes
 {
     static void BuildHome() { }
-    static void BuildGauntlet() { }
-    static void BuildBattle() { }
 }

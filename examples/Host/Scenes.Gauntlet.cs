@@ -1,0 +1,5 @@
+// "Gauntlet" scene builder.
+public static partial class Scenes
+{
+    static void BuildGauntlet() { }
+}
