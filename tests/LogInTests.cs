@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 public class LogInTests : GameTest
@@ -19,5 +20,83 @@ public class LogInTests : GameTest
         System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort() + "/");
         StartLogIn();
         Assert.Equal("Game Offline", Get("StatusPanel.gameStatusText.text"));
+    }
+}
+
+public class SignInAndCharacterTests : GameTest
+{
+    [Fact]
+    public void DeviceSignInGoesThroughGoogleAndFirebase()
+    {
+        StartLogIn();
+        Assert.Contains("Not Signed In", Run("call UserAuthentication.GoogleSignOut", "get UserAuthentication.statusText.text"));
+        Assert.Contains("No Firebase User Signed In", Run("call UserAuthentication.ShowFirebaseUserEmail", "get UserAuthentication.statusText.text"));
+        Run("call UserAuthentication.SetDevice", "click Canvas/LogInButton", "wait 1");
+        Assert.Equal("Logged In", Get("UserAuthentication.statusText.text"));
+        Assert.Equal("Start", Get("UserAuthentication.startButtonText.text"));
+        Assert.Equal("True", Get("UserAuthentication.logOutButton.interactable"));
+        Run("call UserAuthentication.ShowFirebaseUserEmail");
+        Assert.Equal("Firebase User Email: player@example.com", Get("UserAuthentication.statusText.text"));
+        Run("call UserAuthentication.GoogleSignOut");
+        Assert.Equal(("Logged Out", "Log In"), (Get("UserAuthentication.statusText.text"), Get("UserAuthentication.startButtonText.text")));
+    }
+
+    [Fact]
+    public void ConnectingMovesToTheCharacterList()
+    {
+        string output = ToCharacterSelection();
+        Assert.Contains("New account successfully added to database.", output);
+        Assert.Equal("1. CharacterSelection", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Theory]
+    [InlineData("v0.2", "You are using an older version. Please update the game.")]
+    [InlineData(null, "Could not establish connection.")]
+    public void ConnectingRefusesAWrongVersionOrNoAnswer(string serverVersion, string status)
+    {
+        string other = "http://127.0.0.1:" + FreePort() + "/";
+        GameServer.Server wrong = new GameServer.Server(other, serverVersion ?? "v0.1");
+        if (serverVersion != null) { wrong.Start(); }
+        System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", other);
+        StartLogIn();
+        Run("call UserAuthentication.DBConnect", "wait 2");
+        if (serverVersion != null) { wrong.Stop(); }
+        Assert.Equal(status, Get("UserAuthentication.statusText.text"));
+        Assert.Equal("0. LogIn", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheListShowsStoredCharactersAndDeletingOneRefreshesIt()
+    {
+        StoreCharacter(2, "Bram");
+        StoreCharacter(3, "Cleo");
+        ToCharacterSelection();
+        Assert.Equal(("Bram", "Lvl 1"), ReadSlot(2));
+        Assert.Equal("Cleo", ReadSlot(3).name);
+        Assert.Null(GameObject.Find("Canvas/Character Panel 1/characterPanel"));
+        Assert.NotNull(GameObject.Find("Canvas/Character Panel 1/noCharacterPanel"));
+        Run("click Canvas/Character Panel 2/characterPanel/DeleteButton", "wait 1");
+        Assert.Null(GameObject.Find("Canvas/Character Panel 2/characterPanel"));
+        Assert.NotNull(GameObject.Find("Canvas/Character Panel 2/noCharacterPanel"));
+        Assert.Equal("Cleo", ReadSlot(3).name);
+    }
+
+    [Fact]
+    public void CreatingACharacterStoresItAndATakenNameIsRefused()
+    {
+        StoreCharacter(1, "Taken");
+        ToCharacterSelection();
+        Run("click Canvas/Character Panel 2/noCharacterPanel/CreateButton", "wait 2", "type Canvas/CharacterCreate/inputField Taken", "click Canvas/CreateButton", "wait 1");
+        Assert.Equal(("Name already exists", ""), (Get("CharacterCreate.errorText.text"), Get("CharacterCreate.inputField.text")));
+        Assert.Equal(Color.red, CharacterCreate.instance.errorText.color);
+        Run("type Canvas/CharacterCreate/inputField Dara", "click Canvas/CreateButton", "wait 3");
+        Assert.Equal("1. CharacterSelection", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Dara", ReadSlot(2).name);
+    }
+
+    static (string name, string level) ReadSlot(int slot)
+    {
+        CharacterSlot panel = GameObject.Find("Canvas/Character Panel " + slot).GetComponent<CharacterSlot>();
+        return (panel.charNameText.text, panel.charLevelText.text);
     }
 }

@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static void Do(Action action) => Run(() => Guard(action));
 
-        public static void Reset()
+        public static void Reset() => Run(() =>
         {
             for (int i = 0; i < 100 && Roots().Any(); i++)
                 foreach (GameObject root in Roots()) DestroyNow(root);
@@ -56,7 +56,7 @@ namespace UnityEngine
             Time.Reset();
             Random.Reseed();
             fixedTime = 0;
-        }
+        });
 
         // Every live object (active or not), parents before children.
         public static IEnumerable<GameObject> Objects => Roots().SelectMany(GameObject.Tree).ToList();
@@ -157,14 +157,14 @@ namespace UnityEngine
         static void Activate(GameObject root)
         {
             if (building > 0) return;
-            foreach (GameObject g in GameObject.Tree(root).ToList())
+            foreach (GameObject g in GameObject.Tree(root))
                 foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
                     if (!b.destroyed && g.activeInHierarchy) Wake(b);
         }
 
         static void Deactivate(GameObject root)
         {
-            foreach (GameObject g in GameObject.Tree(root).ToList())
+            foreach (GameObject g in GameObject.Tree(root))
                 foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
                 {
                     if (b.live)
@@ -253,7 +253,7 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                var tree = GameObject.Tree(go).ToList();
+                var tree = GameObject.Tree(go);
                 Deactivate(go);
                 foreach (GameObject g in tree)
                     foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
