@@ -5,6 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -27,6 +29,11 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         Scenes.Register();
         EngineLoop.Reset();
+        // A new run of the app: the ad SDK's one rewarded ad has no listeners yet.
+        foreach (FieldInfo f in typeof(RewardBasedVideoAd).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType.Name.StartsWith("EventHandler")))
+        {
+            f.SetValue(RewardBasedVideoAd.Instance, null);
+        }
         BattleManager.isPvP = false;
         PauseMenu.gameIsPaused = false;
     }

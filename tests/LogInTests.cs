@@ -94,6 +94,21 @@ public class SignInAndCharacterTests : GameTest
         Assert.Equal("Dara", ReadSlot(2).name);
     }
 
+    [Fact]
+    public void ChoosingACharacterLoadsItAtHome()
+    {
+        StoreCharacter(3, "Esme", new Dictionary<string, string> { ["Level"] = "4", ["CrystalCount"] = "42", ["ItemIDs"] = "5.", ["EquippedWeaponID"] = "5",
+            ["LearnedAbilitiesStrings"] = "Bomb.", ["AbilityRanks"] = "2", ["Ability1String"] = "Bomb", ["Ability1Rank"] = "2" });
+        ToHome(3);
+        Assert.Equal("3. Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal((3, "Esme"), (GameManager.currentCharacterSlot, DummyLooks.playerName));
+        Assert.Equal("Esme", GameManager.currentCharacterData[1]);
+        Assert.Equal((4, 42), (Stats.instance.currentLevel, Loot.dustCount));
+        Assert.Equal(5, Assert.Single(Inventory.instance.items).ID);
+        Assert.Equal(("Bomb", 2), (Skills.instance.learnedAbilities[0].name, Skills.instance.abilityRanks[0]));
+        Assert.Equal(("Bomb", 2), (EquippedAbilities.equippedAbility1.name, EquippedAbilities.ability1rank));
+    }
+
     static (string name, string level) ReadSlot(int slot)
     {
         CharacterSlot panel = GameObject.Find("Canvas/Character Panel " + slot).GetComponent<CharacterSlot>();

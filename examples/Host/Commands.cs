@@ -98,6 +98,8 @@ public static class Commands
         if (field != null) { value = field.GetValue(target); return true; }
         PropertyInfo property = type.GetProperty(name, flags);
         if (property != null) { value = property.GetValue(target); return true; }
+        MethodInfo method = type.GetMethod(name, flags, System.Type.EmptyTypes);
+        if (method != null) { value = method.Invoke(target, null); return true; }
         value = null;
         return false;
     }
@@ -142,7 +144,9 @@ public static class Commands
             ?? throw new Exception("no active " + type.Name);
     }
 
+    // The game's own types first, then the engine's, then any other.
     public static System.Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies()
+        .OrderBy(a => a.GetName().Name == "Game" ? 0 : a.GetName().Name == "UnityEngine" ? 1 : 2)
         .Select(a => a.GetTypes().FirstOrDefault(t => t.Name == name && t.IsPublic)).FirstOrDefault(t => t != null);
 
     static object Convert(string text, System.Type type)

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,7 +44,12 @@ public static partial class Scenes
         TrapDamage trapDamage = player.AddComponent<TrapDamage>();
         trapDamage.healthBar = SceneKit.Add<Image>("HealthBar", canvas);
         trapDamage.healthText = SceneKit.Label("HealthText", canvas);
-        SceneKit.Fill(player.AddComponent<ImportLooks>());
+        ImportLooks looks = SceneKit.Fill(player.AddComponent<ImportLooks>());
+        looks.bodyParts = new[] { SceneKit.Add<SpriteRenderer>("Head", player), SceneKit.Add<SpriteRenderer>("Body", player) };
+        foreach (FieldInfo field in typeof(ImportLooks).GetFields().Where(f => f.Name.StartsWith("default")))
+        {
+            field.SetValue(looks, Resources.Load<Sprite>("Sprites/Clothing/" + field.Name));
+        }
 
         CameraFollow follow = SceneKit.Make("Main Camera").AddComponent<CameraFollow>();
         follow.target = player.transform;
@@ -72,41 +79,41 @@ public static partial class Scenes
         SceneKit.Button("OkButton", pause.errorPanel, () => pause.HideErrorPanel());
 
         MakeTransition();
-    }
 
-    static GameObject Panel(string name, GameObject parent)
-    {
-        GameObject panel = SceneKit.Make(name, parent);
-        panel.SetActive(false);
-        return panel;
-    }
-
-    // A stage's terrain: the ground, three crystals, a trap, a falling ball and the finish, left to right.
-    static GameObject MakeTerrain(int stage, GameObject dmgText, GameObject explosion)
-    {
-        GameObject terrain = EngineLoop.Prefab("Terrain" + stage);
-        Box("Ground", terrain, "Ground", new Vector2(90, -1), new Vector2(200, 2), false);
-        for (int i = 1; i <= 3; i++)
+        static GameObject Panel(string name, GameObject parent)
         {
-            Crystal crystal = Box("Crystal" + i, terrain, null, new Vector2(5 * i, 1), Vector2.one, true).AddComponent<Crystal>();
-            crystal.crystalCount = 5 * (stage + 1);
-            crystal.textPrefab = dmgText;
+            GameObject panel = SceneKit.Make(name, parent);
+            panel.SetActive(false);
+            return panel;
         }
-        Box("Trap", terrain, "Trap", new Vector2(25, 0.5f), new Vector2(2, 1), true);
-        GameObject ball = Box("FallingBall", terrain, null, new Vector2(35, 8), Vector2.one, false);
-        ball.AddComponent<Rigidbody2D>();
-        ball.AddComponent<FallingBall>().explosionPrefab = explosion;
-        Box("Finish", terrain, null, new Vector2(50, 1.5f), new Vector2(1, 3), true).AddComponent<Finish>();
-        return terrain;
-    }
 
-    static GameObject Box(string name, GameObject parent, string tag, Vector2 position, Vector2 size, bool trigger)
-    {
-        GameObject box = SceneKit.Make(name, parent, tag);
-        box.transform.localPosition = position;
-        BoxCollider2D collider = box.AddComponent<BoxCollider2D>();
-        collider.size = size;
-        collider.isTrigger = trigger;
-        return box;
+        // A stage's terrain: the ground, three crystals, a trap, a falling ball and the finish, left to right.
+        static GameObject MakeTerrain(int stage, GameObject dmgText, GameObject explosion)
+        {
+            GameObject terrain = EngineLoop.Prefab("Terrain" + stage);
+            Box("Ground", terrain, "Ground", new Vector2(90, -1), new Vector2(200, 2), false);
+            for (int i = 1; i <= 3; i++)
+            {
+                Crystal crystal = Box("Crystal" + i, terrain, null, new Vector2(5 * i, 1), Vector2.one, true).AddComponent<Crystal>();
+                crystal.crystalCount = 5 * (stage + 1);
+                crystal.textPrefab = dmgText;
+            }
+            Box("Trap", terrain, "Trap", new Vector2(25, 0.5f), new Vector2(2, 1), true);
+            GameObject ball = Box("FallingBall", terrain, null, new Vector2(35, 8), Vector2.one, false);
+            ball.AddComponent<Rigidbody2D>();
+            ball.AddComponent<FallingBall>().explosionPrefab = explosion;
+            Box("Finish", terrain, null, new Vector2(50, 1.5f), new Vector2(1, 3), true).AddComponent<Finish>();
+            return terrain;
+        }
+
+        static GameObject Box(string name, GameObject parent, string tag, Vector2 position, Vector2 size, bool trigger)
+        {
+            GameObject box = SceneKit.Make(name, parent, tag);
+            box.transform.localPosition = position;
+            BoxCollider2D collider = box.AddComponent<BoxCollider2D>();
+            collider.size = size;
+            collider.isTrigger = trigger;
+            return box;
+        }
     }
 }

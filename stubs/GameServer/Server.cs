@@ -204,14 +204,13 @@ namespace GameServer
         string GetOpponents(Dictionary<string, string> f)
         {
             int level = int.TryParse(Get(f, "Level"), out int n) ? n : 0;
-            List<string> options = characters
-                .Where(c => c["FirebaseUID"] != Get(f, "FirebaseUID"))
-                .OrderBy(c => Math.Abs(Number(c, "Level") - level))
-                .Take(4)
-                .Select(c => string.Join("|", OpponentFields.Select(k => c[k])))
-                .ToList();
-            while (options.Count < 4) options.Add("");
-            return string.Join("%", options);
+            // Other accounts' characters nearest the level; with fewer than four they come round
+            // again, and a lone account meets its own characters.
+            List<Dictionary<string, string>> others = characters.Where(c => c["FirebaseUID"] != Get(f, "FirebaseUID")).ToList();
+            if (others.Count == 0) others = characters;
+            others = others.OrderBy(c => Math.Abs(Number(c, "Level") - level)).ToList();
+            return string.Join("%", Enumerable.Range(0, 4)
+                .Select(i => others.Count == 0 ? "" : string.Join("|", OpponentFields.Select(k => others[i % others.Count][k]))));
         }
 
         static void PushFight(Dictionary<string, string> c, string opponentName, string outcome)

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Instantiate: a deep copy of a hierarchy, its components and their fields.
+// Stand-in for the game engine's Instantiate (a deep copy of a hierarchy, its components and their fields): only what the game's scripts and the host call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
