@@ -64,6 +64,7 @@ public class RulesTests : GameTest
             Inventory.instance.equippedCape = Resources.Load<Item>("Items/20");
             Skills.instance.learnedAbilities.Add(Resources.Load<Ability>("Abilities/Fireball"));
             Skills.instance.abilityRanks.Add(3);
+            EquippedAbilities.equippedAbility1 = EquippedAbilities.equippedAbility3 = EquippedAbilities.equippedAbility4 = null;
             EquippedAbilities.equippedAbility2 = Resources.Load<Ability>("Abilities/Fireball");
             EquippedAbilities.ability2rank = 3;
         });
