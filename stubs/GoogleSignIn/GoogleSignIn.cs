@@ -50,11 +50,6 @@ namespace Google
         public class SignInException : Exception
         {
             public string Status { get; }
-
-            public SignInException(string status, string message) : base(message)
-            {
-                Status = status;
-            }
         }
     }
 }

@@ -289,8 +289,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) =>
             invokes.Add(new Invocation { owner = owner, method = method, due = Time.now + delay, rate = rate });
 
-        internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == owner);
-
         static void TickInvokes()
         {
             foreach (Invocation i in invokes.ToList())

@@ -13,8 +13,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -35,8 +33,6 @@ namespace UnityEngine
             active = value;
             EngineLoop.ActiveChanged(this, was);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal Component Attach(Type type)
         {
@@ -65,10 +61,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
-
-        public void SendMessage(string methodName) => EngineLoop.SendMessage(this, methodName, null, false);
-
-        public void SendMessage(string methodName, object value) => EngineLoop.SendMessage(this, methodName, value, true);
 
         // This object and everything under it, parents first.
         internal static List<GameObject> Tree(GameObject go)
@@ -100,8 +92,5 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             EngineLoop.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            EngineLoop.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 }

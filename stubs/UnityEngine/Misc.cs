@@ -14,12 +14,10 @@ namespace UnityEngine
     // Simulated time: 60 frames a second, never read from the clock.
     public static class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
         internal static bool inFixedStep;
         static float frameDelta = 1f / EngineLoop.FramesPerSecond;
 
-        public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => 1f / EngineLoop.FramesPerSecond;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -31,12 +29,11 @@ namespace UnityEngine
             frameCount++;
             frameDelta = timeScale / EngineLoop.FramesPerSecond;
             now += frameDelta;
-            unscaledNow += 1.0 / EngineLoop.FramesPerSecond;
         }
 
         internal static void Reset()
         {
-            now = unscaledNow = 0;
+            now = 0;
             frameCount = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;
@@ -68,7 +65,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
@@ -87,7 +84,6 @@ namespace UnityEngine
         // The text of every label drawn this frame (cleared before each frame's OnGUI).
         public static readonly List<string> labels = new List<string>();
 
-        public static void Label(Rect position, string text) => labels.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
     }
 

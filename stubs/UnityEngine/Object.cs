@@ -1,6 +1,5 @@
 // Stand-in for the game engine's base object (name, null on destroy, Instantiate, Destroy) and ScriptableObject: only what the game's scripts and the host call.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
         static bool Alive(Object o) => !(o is null) && !o.destroyed;
         public static bool operator ==(Object a, Object b) => Alive(a) ? (object)a == b : !Alive(b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object other) => base.Equals(other);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
@@ -31,31 +29,17 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Instantiate(original, null, true, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, false, default, default);
-
         public static void Destroy(Object obj) => EngineLoop.QueueDestroy(obj, 0);
-
-        public static void Destroy(Object obj, float t) => EngineLoop.QueueDestroy(obj, t);
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.kept = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object =>
-            EngineLoop.Objects.Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).OfType<T>().FirstOrDefault();
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);

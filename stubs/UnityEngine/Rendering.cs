@@ -24,14 +24,12 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; } = new Material();
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class SpriteMask : Renderer

@@ -25,12 +25,6 @@ namespace UnityEngine
 
         public Transform root => parentT is null ? this : parentT.root;
 
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             bool was = go.activeInHierarchy, wasLive = go.IsLive;

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -28,22 +27,11 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
 
-    public class EventSystem : UIBehaviour { }
+    public class PointerEventData { }
 
-    public class PointerEventData
-    {
-        public PointerEventData(EventSystem eventSystem) { }
-    }
+    public interface IPointerDownHandler { }
 
-    public interface IPointerDownHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
+    public interface IPointerUpHandler { }
 }
 
 namespace UnityEngine.UI
@@ -58,7 +46,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic

@@ -16,14 +16,13 @@ namespace UnityEngine
     }
 
     // Done when made, so a coroutine that yields it goes on at the next frame.
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
         // The response body; empty on any failure.
         public string text { get; } = "";
         public string error { get; }
-        public bool isDone => true;
 
         public WWW(string url, WWWForm form)
         {
@@ -41,7 +40,5 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
-
-        public void Dispose() { }
     }
 }
