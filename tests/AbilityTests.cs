@@ -41,7 +41,7 @@ public class AbilityTests : GameTest
     void Do(System.Action action) => EngineLoop.Do(action);
 
     [Fact]
-    public void Fireball_hits_for_its_rank_plus_magic_power_over_1_8()
+    public void FireballHitsForItsRankPlusMagicPowerOver18()
     {
         Fight("Fireball", 3, 3);
         Cast(6);
@@ -52,7 +52,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Ice_shot_hits_for_its_rank_plus_half_the_range_power()
+    public void IceShotHitsForItsRankPlusHalfTheRangePower()
     {
         Fight("Ice Shot", 4, 2);
         Cast(7);
@@ -63,7 +63,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Glacial_shot_hits_when_its_clip_reaches_the_target()
+    public void GlacialShotHitsWhenItsClipReachesTheTarget()
     {
         Fight("Glacial Shot", 4, 2);
         Cast(12);
@@ -76,7 +76,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Heroic_throw_hits_for_its_rank_plus_twice_the_throwers_weapon_damage()
+    public void HeroicThrowHitsForItsRankPlusTwiceTheThrowersWeaponDamage()
     {
         Fight("Heroic Throw", 1, 1, 4);
         Cast(8);
@@ -87,7 +87,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Mortal_blow_hits_harder_as_its_casters_health_drops()
+    public void MortalBlowHitsHarderAsItsCastersHealthDrops()
     {
         Fight("Mortal Blow", 3, 1);
         Do(() => PlayerStats.instance.TakeDamage(200, true));
@@ -99,7 +99,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Stun_shot_hits_and_stuns_for_three_seconds()
+    public void StunShotHitsAndStunsForThreeSeconds()
     {
         Fight("Stun Shot", 2, 2);
         Cast(15);
@@ -116,7 +116,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Vampiric_shot_heals_its_caster_half_the_damage()
+    public void VampiricShotHealsItsCasterHalfTheDamage()
     {
         Fight("Vampiric Shot", 1, 2);
         Do(() => PlayerStats.instance.TakeDamage(100, true));
@@ -130,7 +130,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Life_drain_damages_turns_back_and_heals_its_caster_on_return()
+    public void LifeDrainDamagesTurnsBackAndHealsItsCasterOnReturn()
     {
         Fight("Life Drain", 2, 3);
         Do(() => PlayerStats.instance.TakeDamage(100, true));
@@ -146,7 +146,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Lightning_bolt_strikes_at_once()
+    public void LightningBoltStrikesAtOnce()
     {
         Fight("Lightning Bolt", 5, 3);
         Cast(9);
@@ -157,7 +157,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Meteor_strikes_when_it_reaches_the_ground()
+    public void MeteorStrikesWhenItReachesTheGround()
     {
         Fight("Meteor", 3, 3);
         Cast(18);
@@ -170,7 +170,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Bomb_explodes_after_one_and_a_half_seconds()
+    public void BombExplodesAfterOneAndAHalfSeconds()
     {
         Fight("Bomb", 3, 1);
         Cast(10);
@@ -183,7 +183,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Molotov_burns_three_times()
+    public void MolotovBurnsThreeTimes()
     {
         Fight("Molotov", 1, 1);
         Cast(12);
@@ -193,7 +193,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Rain_of_fire_burns_on_its_clips_timed_events()
+    public void RainOfFireBurnsOnItsClipsTimedEvents()
     {
         Fight("Rain Of Fire", 2, 3);
         Cast(16);
@@ -203,7 +203,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Triple_void_shot_hits_on_its_clips_timed_events()
+    public void TripleVoidShotHitsOnItsClipsTimedEvents()
     {
         Fight("Triple Void Shot", 3, 2);
         Cast(14);
@@ -213,7 +213,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Razor_cuts_every_tick_while_touching_and_is_gone_after_five_seconds()
+    public void RazorCutsEveryTickWhileTouchingAndIsGoneAfterFiveSeconds()
     {
         Fight("Razor", 2, 1);
         Cast(14);
@@ -227,7 +227,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Battle_heal_heals_a_percent_of_total_health()
+    public void BattleHealHealsAPercentOfTotalHealth()
     {
         Fight("Battle Heal", 5, 1);
         Do(() => { PlayerStats.instance.TakeDamage(200, true); Player.instance.DoDamage(200, true); });
@@ -238,7 +238,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Iceblock_makes_its_caster_immune_and_unable_to_attack_for_its_duration()
+    public void IceblockMakesItsCasterImmuneAndUnableToAttackForItsDuration()
     {
         Fight("Iceblock", 3, 1);
         Do(() => Player.instance.DoDamage(1, true));
@@ -252,7 +252,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void Wall_destroys_the_other_sides_projectiles_for_its_duration()
+    public void WallDestroysTheOtherSidesProjectilesForItsDuration()
     {
         Fight("Wall", 1, 1);
         Skill fireball = Resources.Load<Ability>("Abilities/Fireball").skill;
@@ -268,7 +268,7 @@ public class AbilityTests : GameTest
     }
 
     [Fact]
-    public void The_button_and_cooldown_image_follow_the_cooldown_and_a_skill_off_its_weapon_stays_off()
+    public void TheButtonAndCooldownImageFollowTheCooldownAndASkillOffItsWeaponStaysOff()
     {
         Fight(new[] { "Fireball", "Ice Shot", "0", "0" }, new[] { 1, 1, 1, 1 }, 3, 3);
         Run("wait 3");
@@ -290,7 +290,7 @@ public class AbilityTests : GameTest
     [InlineData("Lightning Bolt,0,Lightning Bolt,0", "2,1,5,1", 50)]
     [InlineData("0,Lightning Bolt,0,Lightning Bolt", "1,5,1,2", 20)]
     [InlineData("Fireball,0,0,Ice Shot", "5,1,1,5", 10)]
-    public void The_rank_is_the_last_matching_slots(string abilities, string ranks, int damage)
+    public void TheRankIsTheLastMatchingSlots(string abilities, string ranks, int damage)
     {
         Fight(abilities.Split(','), ranks.Split(',').Select(int.Parse).ToArray(), 3, 3);
         Ability bolt = Resources.Load<Ability>("Abilities/Lightning Bolt");
