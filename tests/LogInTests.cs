@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,19 @@ public class SignInAndCharacterTests : GameTest
     }
 
     [Fact]
+    public void TheDeviceButtonConnectsAsTheSignedInAccountAndTheEditorButtonTurnsEditorModeBackOn()
+    {
+        StoreCharacter(1, "Bram");    // the editor account's
+        StartLogIn();
+        Run("click Canvas/DeviceButton", "click Canvas/EditorButton");
+        Assert.Equal(("Editor mode is on.", "True"), (Get("UserAuthentication.statusText.text"), Get("UserAuthentication.isEditor")));
+        string output = Run("click Canvas/DeviceButton", "click Canvas/LogInButton", "wait 1", "click Canvas/LogInButton", "wait 3");
+        Assert.Contains("New account successfully added to database.", output);
+        Assert.Equal("1. CharacterSelection", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameObject.Find("Canvas/Character Panel 1/noCharacterPanel"));
+    }
+
+    [Fact]
     public void ConnectingMovesToTheCharacterList()
     {
         string output = ToCharacterSelection();
@@ -75,9 +89,11 @@ public class SignInAndCharacterTests : GameTest
         Assert.Equal("Cleo", ReadSlot(3).name);
         Assert.Null(GameObject.Find("Canvas/Character Panel 1/characterPanel"));
         Assert.NotNull(GameObject.Find("Canvas/Character Panel 1/noCharacterPanel"));
+        Assert.Contains("Character Panel 2/characterPanel/charNameText text=\"Bram\"", Run("screen"));
         Run("click Canvas/Character Panel 2/characterPanel/DeleteButton", "wait 1");
-        Assert.Null(GameObject.Find("Canvas/Character Panel 2/characterPanel"));
-        Assert.NotNull(GameObject.Find("Canvas/Character Panel 2/noCharacterPanel"));
+        // The empty slot shows its create button and nothing of the deleted character.
+        Assert.All(Run("screen").Split('\n').Where(l => l.StartsWith("Canvas/Character Panel 2/")),
+            l => Assert.StartsWith("Canvas/Character Panel 2/noCharacterPanel", l));
         Assert.Equal("Cleo", ReadSlot(3).name);
     }
 

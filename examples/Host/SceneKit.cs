@@ -32,19 +32,20 @@ public static class SceneKit
 
     // Gives every empty public Text, Image, Button, InputField, SpriteRenderer, SpriteMask and GameObject
     // field of the component a new child object named after the field, as the scene file would have
-    // wired it; an empty array of components becomes an empty array.
-    public static T Fill<T>(T component) where T : Component
+    // wired it (under parent when given); an empty array of components becomes an empty array.
+    public static T Fill<T>(T component, GameObject parent = null) where T : Component
     {
+        GameObject owner = parent ?? component.gameObject;
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             object value = field.GetValue(component);
             if (value is UnityEngine.Object o && o != null) { continue; }
             GameObject child = null;
-            if (field.FieldType == typeof(GameObject)) { child = Make(field.Name, component.gameObject); field.SetValue(component, child); }
+            if (field.FieldType == typeof(GameObject)) { child = Make(field.Name, owner); field.SetValue(component, child); }
             else if (field.FieldType == typeof(Text) || field.FieldType == typeof(Image) || field.FieldType == typeof(Button)
                 || field.FieldType == typeof(InputField) || field.FieldType == typeof(SpriteRenderer) || field.FieldType == typeof(SpriteMask))
             {
-                child = Make(field.Name, component.gameObject);
+                child = Make(field.Name, owner);
                 field.SetValue(component, child.AddComponent(field.FieldType));
             }
             else if (field.FieldType.IsArray && value == null && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))

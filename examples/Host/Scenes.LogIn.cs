@@ -13,6 +13,8 @@ public static partial class Scenes
         auth.startButtonText = SceneKit.Label("Text", logIn.gameObject, "Log In");
         auth.logOutButton = SceneKit.Button("LogOutButton", canvas, () => auth.GoogleSignOut());
         auth.logOutButton.interactable = false;
+        SceneKit.Button("EditorButton", canvas, () => auth.SetEditor());
+        SceneKit.Button("DeviceButton", canvas, () => auth.SetDevice());
 
         GameObject progress = EngineLoop.Prefab("ActionInProgress");
         ActionInProgress inProgress = SceneKit.Fill(progress.AddComponent<ActionInProgress>());
@@ -38,7 +40,11 @@ public static partial class Scenes
         SceneKit.Make("CharacterSelect").AddComponent<CharacterSelect>();
         for (int i = 1; i <= 4; i++)
         {
-            CharacterSlot slot = SceneKit.Fill(SceneKit.Make("Character Panel " + i, canvas).AddComponent<CharacterSlot>());
+            // The name, level and look belong to the character's panel, so an empty slot hides them.
+            CharacterSlot slot = SceneKit.Make("Character Panel " + i, canvas).AddComponent<CharacterSlot>();
+            slot.characterPanel = SceneKit.Make("characterPanel", slot.gameObject);
+            slot.noCharacterPanel = SceneKit.Make("noCharacterPanel", slot.gameObject);
+            SceneKit.Fill(slot, slot.characterPanel);
             slot.slotIndex = i;
             slot.characterPanel.SetActive(false);
             slot.noCharacterPanel.SetActive(false);
