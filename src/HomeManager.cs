@@ -62,14 +62,18 @@ public class HomeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A map stage button. The price is taken first; if the save fails, AttemptSaveAndChangeScene
-    /// gives it back.
+    /// A map stage button. Like an arena fight, it needs a weapon. The price is taken first; if the
+    /// save fails, AttemptSaveAndChangeScene gives it back.
     /// </summary>
     public void EnterStage(int _stageIndex)
     {
         int price = stagePrices[_stageIndex];
 
-        if (Loot.RemoveDust(price))
+        if (Inventory.instance.equippedWeapon == null)
+        {
+            ShowErrorPanel("You need a weapon before you can enter a stage.");
+        }
+        else if (Loot.RemoveDust(price))
         {
             GauntletManager.farBackgroundIndex = _stageIndex;
             GauntletManager.terrainIndex = _stageIndex;

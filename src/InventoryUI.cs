@@ -52,4 +52,44 @@ public class InventoryUI : MonoBehaviour
 
         shownCount = Inventory.instance.items.Count;
     }
+
+    /// <summary>
+    /// A slot's button (1-based): puts its item on where the item's type says, then refreshes the
+    /// fighting state, the look and the stats as loading the character does. The character's next
+    /// save keeps it. An empty slot does nothing.
+    /// </summary>
+    public void EquipItem(int _slotNumber)
+    {
+        if (_slotNumber > Inventory.instance.items.Count)
+        {
+            return;
+        }
+
+        Item item = Inventory.instance.items[_slotNumber - 1];
+        switch (item.itemType)
+        {
+            case "Weapon":
+                Inventory.instance.equippedWeapon = item;
+                break;
+            case "Armor":
+                Inventory.instance.equippedArmor = item;
+                break;
+            case "Potion":
+                Inventory.instance.equippedPotion = item;
+                EquippedAbilities.equippedPotion = item;
+                break;
+            case "Helmet":
+                Inventory.instance.equippedHelmet = item;
+                break;
+            case "Cape":
+                Inventory.instance.equippedCape = item;
+                break;
+        }
+
+        AudioManager.instance.Play("Click1");
+        PlayerStats.instance.RefreshStates();
+        ImportLooks.instance.UpdateItems();
+        StatsUI.instance.UpdateAttackDefence();
+        StatsUI.instance.UpdateUI();
+    }
 }

@@ -92,6 +92,16 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void AStageEnemyCastsItsAbilitiesOnceHit()
+    {
+        ToBattle(2, "EquippedWeaponID=1", "MaxHealth=500");
+        string output = Run("wait 9");
+        Assert.Equal("Warlock", E.enemyName);
+        Assert.Contains("Enemy Fireball", output);
+        Assert.Equal(1, Count(E.anim, "CastTrigger"));
+    }
+
+    [Fact]
     public void ThePlayersPotionHealsOnceWithItsSound()
     {
         ToBattle(1, "EquippedWeaponID=1", "EquippedPotionID=14", "MaxHealth=200");

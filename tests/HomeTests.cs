@@ -22,8 +22,8 @@ public class HomeTests : GameTest
         return ToHome(1);
     }
 
-    void Rival(string name, string level) => Post("CreateCharacter", new Dictionary<string, string> {
-        ["FirebaseUID"] = "Rival", ["CharacterName"] = name, ["CharacterOwnerSlot"] = "1", ["Level"] = level, ["EquippedArmorID"] = "11" });
+    void Rival(string name, string level, string weapon = "1") => Post("CreateCharacter", new Dictionary<string, string> {
+        ["FirebaseUID"] = "Rival", ["CharacterName"] = name, ["CharacterOwnerSlot"] = "1", ["Level"] = level, ["EquippedArmorID"] = "11", ["EquippedWeaponID"] = weapon });
 
     static FightOption[] Options() => new[] { PvPManager.instance.option1, PvPManager.instance.option2, PvPManager.instance.option3, PvPManager.instance.option4 };
 
@@ -37,8 +37,9 @@ public class HomeTests : GameTest
         .Concat(new[] { "click Canvas/CraftingPanel/CraftSlots/CraftSlot " + slot, "wait 0.1" }).ToArray());
 
     [Fact]
-    public void HomeLoadsTheCharacter()
+    public void HomeLoadsTheCharacterAndOnlyArmedOpponents()
     {
+        Rival("Zed", "1", "0");    // nearest in level, but unarmed
         Home(new() { ["EquippedWeaponID"] = "2", ["EquippedArmorID"] = "11", ["ItemIDs"] = "1.11.14.", ["Ability1String"] = "Fireball", ["Ability1Rank"] = "2" });
         Assert.Equal("Sprites/Items/ShortBowRiser|Sprites/Armor/ClothTunic/Torso|Lvl 1|6|Rank 2|100", Show("ImportLooks", "bowRiser.sprite", "torso.sprite")
             + "|" + Show("StatsUI", "levelText.text", "defenceText.text") + "|" + Get("Skills.ability1RankText.text") + "|" + Get("PvPManager.rich1Crystals.text"));
@@ -106,7 +107,7 @@ public class HomeTests : GameTest
     }
 
     [Fact]
-    public void ArenaTimerHistoryLeaderboardsAndNewOpponents()
+    public void ArenaTimerHistoryAndLeaderboards()
     {
         Home(new() { ["FightsLeft"] = "1", ["CurrentTimer"] = "1000" });
         Run("wait 10");
@@ -119,12 +120,10 @@ public class HomeTests : GameTest
             Post("UpdateMatchHistory", new() { ["CharacterID"] = GameManager.currentCharacterData[0], ["CharacterName"] = "Hero", ["FightOutcome"] = outcome,
                 ["OpponentCharacterID"] = "1", ["OpponentCharacterName"] = "Ann", ["OpponentFightOutcome"] = "x" });
         }
-        Rival("Eve", "1");
-        Run("click Canvas/Arena/MatchHistoryButton", "click Canvas/Arena/LeaderboardsButton", "click Canvas/Arena/NewOpponentsButton", "wait 0.5");
+        Run("click Canvas/Arena/MatchHistoryButton", "click Canvas/Arena/LeaderboardsButton", "wait 0.5");
         Assert.Equal("Ann|Victory|Sprites/Arena/greenSprite|Sprites/Arena/redSprite|Sprites/Arena/brownSprite|1|1|Rookie|Sprites/Arena/rank1",
             Show("PvPManager", "fight1Text.text", "outcome1Text.text", "outcome1Box.sprite", "outcome2Box.sprite", "outcome3Box.sprite", "totalWinsText.text", "totalLosesText.text", "rankText.text", "badgeRenderer.sprite"));
         Assert.Equal("Hero|1 Wins", Show("PvPManager", "top1Name.text", "top1Wins.text"));
-        Assert.Contains("Eve", Options().Select(o => o.charNameText.text));
     }
 
     [Theory]
@@ -167,11 +166,12 @@ public class HomeTests : GameTest
     }
 
     [Theory]
-    [InlineData("100", Scenes.Gauntlet, 90)]
-    [InlineData("9", Scenes.Home, 9)]
-    public void StageMapShowsProgressAndEntersAStage(string crystals, string scene, int left)
+    [InlineData("100", "1", Scenes.Gauntlet, 90, null)]
+    [InlineData("9", "1", Scenes.Home, 9, "Not enough crystals.")]
+    [InlineData("100", "0", Scenes.Home, 100, "You need a weapon before you can enter a stage.")]
+    public void StageMapShowsProgressAndEntersAStage(string crystals, string weapon, string scene, int left, string message)
     {
-        Home(new() { ["Progress"] = "1", ["MapStars"] = "210", ["CrystalCount"] = crystals });
+        Home(new() { ["Progress"] = "1", ["MapStars"] = "210", ["CrystalCount"] = crystals, ["EquippedWeaponID"] = weapon });
         Run("click Canvas/MapButton", "wait 0.1");
         MapButton[] stages = GameObject.Find("Canvas/MapPanel").GetComponentsInChildren<MapButton>();
         Assert.Equal("True True False", string.Join(" ", stages.Select(s => s.GetComponent<UnityEngine.UI.Button>().interactable)));
@@ -180,9 +180,26 @@ public class HomeTests : GameTest
         Run("click Canvas/MapPanel/Stage 2", "wait 3");
         Assert.Equal(scene, SceneManager.GetActiveScene().name);
         Assert.Equal(left, Loot.dustCount);
-        if (scene == Scenes.Home) { Assert.Equal("Not enough crystals.", Get("HomeManager.errorText.text")); return; }
+        if (message != null) { Assert.Equal(message, Get("HomeManager.errorText.text")); return; }
         Assert.Equal((1, 1, 10, false), (GauntletManager.terrainIndex, GauntletManager.farBackgroundIndex, GauntletManager.currentLevelPrice, BattleManager.isPvP));
         Assert.Equal("90", Saved(23));
+    }
+
+    [Fact]
+    public void AnInventorySlotEquipsItsItemAndTheNextSaveKeepsIt()
+    {
+        Home(new() { ["ItemIDs"] = "1.12.14.18.19." });
+        Run("click Canvas/Inventory/Slot 6");    // empty
+        Assert.Equal("0|1|100", Show("StatsUI", "attackText.text", "defenceText.text", "healthText.text"));
+        for (int slot = 1; slot <= 5; slot++) { Run("click Canvas/Inventory/Slot " + slot); }
+        Inventory inventory = Inventory.instance;
+        Assert.Equal("1 12 14 18 19 14", string.Join(" ", new[] { inventory.equippedWeapon, inventory.equippedArmor, inventory.equippedPotion,
+            inventory.equippedHelmet, inventory.equippedCape, EquippedAbilities.equippedPotion }.Select(i => i.ID)));
+        Assert.Equal("10|13|110|Sprites/Items/WoodenSword", Show("StatsUI", "attackText.text", "defenceText.text", "healthText.text") + "|" + Get("ImportLooks.weapon.sprite"));
+        Assert.Equal((110f, 110f), (PlayerStats.instance.totalHealth, PlayerStats.instance.currentHealth));
+        Run("click Canvas/MapButton", "click Canvas/MapPanel/Stage 1", "wait 3");
+        Assert.Equal(Scenes.Gauntlet, SceneManager.GetActiveScene().name);
+        Assert.Equal("1|12|14|18|19", string.Join("|", new[] { 24, 25, 26, 57, 58 }.Select(Saved)));
     }
 
     [Fact]

@@ -42,7 +42,8 @@ public static partial class Scenes
         home.lootImage = SceneKit.Add<Image>("LootImage", home.lootPanel);
         SceneKit.Button("OkButton", home.lootPanel, () => home.HideLootPanel());
 
-        // The character: the dummy with its motto bubble, stats, inventory and equipped abilities.
+        // The character: the dummy with its motto bubble, stats, inventory (a slot's click equips its item) and
+        // equipped abilities.
         ImportLooks looks = SceneKit.Fill(SceneKit.Make("Dummy").AddComponent<ImportLooks>());
         looks.bodyParts = new[] { SceneKit.Add<SpriteRenderer>("Head", looks.gameObject), SceneKit.Add<SpriteRenderer>("Body", looks.gameObject) };
         LoadSprites(looks, "Sprites/Clothing/", "default");
@@ -52,7 +53,7 @@ public static partial class Scenes
         motto.Play("MottoChatBox");
         SceneKit.Fill(SceneKit.Make("Stats", canvas).AddComponent<StatsUI>());
         InventoryUI inventory = SceneKit.Make("Inventory", canvas).AddComponent<InventoryUI>();
-        inventory.slotIcons = Enumerable.Range(1, 20).Select(i => SceneKit.Add<Image>("Icon", SceneKit.Make("Slot " + i, inventory.gameObject))).ToArray();
+        inventory.slotIcons = Enumerable.Range(1, 20).Select(i => SceneKit.Add<Image>("Icon", SceneKit.Button("Slot " + i, inventory.gameObject, () => inventory.EquipItem(i)).gameObject)).ToArray();
         GameObject abilities = SceneKit.Make("Abilities", canvas);
         Image[] icons = new Image[4];
         Text[] ranks = new Text[4];
@@ -121,7 +122,6 @@ public static partial class Scenes
             options[i - 1] = option;
         }
         (pvp.option1, pvp.option2, pvp.option3, pvp.option4) = (options[0], options[1], options[2], options[3]);
-        SceneKit.Button("NewOpponentsButton", pvp.gameObject, () => UserAuthentication.instance.DBGetOpponents(Stats.instance.currentLevel));
         SceneKit.Button("MatchHistoryButton", pvp.gameObject, () => UserAuthentication.instance.DBRefreshMatchHistory());
         SceneKit.Button("LeaderboardsButton", pvp.gameObject, () => UserAuthentication.instance.DBUpdateLeaderboards());
         SceneKit.Button("TimerMinus5Button", pvp.gameObject, () => pvp.TimerDecrementBy5());

@@ -204,10 +204,13 @@ namespace GameServer
         string GetOpponents(Dictionary<string, string> f)
         {
             int level = int.TryParse(Get(f, "Level"), out int n) ? n : 0;
-            // Other accounts' characters nearest the level; with fewer than four they come round
-            // again, and a lone account meets its own characters.
-            List<Dictionary<string, string>> others = characters.Where(c => c["FirebaseUID"] != Get(f, "FirebaseUID")).ToList();
-            if (others.Count == 0) others = characters;
+            // Other accounts' armed characters nearest the level, as the arena only lets the armed
+            // fight; with fewer than four they come round again, and a lone account meets its own.
+            // Only when nobody is armed yet are the unarmed offered, so the home screen gets its four.
+            List<Dictionary<string, string>> armed = characters.Where(c => Number(c, "EquippedWeaponID") != 0).ToList();
+            if (armed.Count == 0) armed = characters;
+            List<Dictionary<string, string>> others = armed.Where(c => c["FirebaseUID"] != Get(f, "FirebaseUID")).ToList();
+            if (others.Count == 0) others = armed;
             others = others.OrderBy(c => Math.Abs(Number(c, "Level") - level)).ToList();
             return string.Join("%", Enumerable.Range(0, 4)
                 .Select(i => others.Count == 0 ? "" : string.Join("|", OpponentFields.Select(k => others[i % others.Count][k]))));
