@@ -50,7 +50,7 @@ public class Inventory : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads GameManager.currentCharacterData (the row's field order is in shared/DESIGN.md) into
+    /// Reads GameManager.currentCharacterData (its field order is in stubs/GameServer/Server.cs) into
     /// Stats, Loot, Inventory, Skills, EquippedAbilities, PvPManager and PlayerStats, undoing
     /// PlayerData's encodings. Items and abilities load by ID and name; "0" means none.
     /// </summary>

@@ -44,34 +44,20 @@ public class Skills : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the ability's skill icon and rank, or hides the icon when the slot is empty. The UI
-    /// fields are checked because the kept object also travels to scenes without them.
+    /// Shows the ability's skill icon and rank, or hides the icon when the slot is empty.
     /// </summary>
     void ShowAbility(Image _icon, Text _rankText, Ability _ability, int _rank)
     {
-        if (_icon != null)
+        if (_ability != null)
         {
-            if (_ability != null)
-            {
-                _icon.sprite = _ability.skill.icon;
-                _icon.enabled = true;
-            }
-            else
-            {
-                _icon.enabled = false;
-            }
+            _icon.sprite = _ability.skill.icon;
+            _icon.enabled = true;
+            _rankText.text = "Rank " + _rank;
         }
-
-        if (_rankText != null)
+        else
         {
-            if (_ability != null)
-            {
-                _rankText.text = "Rank " + _rank;
-            }
-            else
-            {
-                _rankText.text = string.Empty;
-            }
+            _icon.enabled = false;
+            _rankText.text = string.Empty;
         }
     }
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The home screen's stats. Attack and defence are worked out from Stats and the equipped items
-/// the way Enemy.Start does it for an enemy.
+/// The home screen's stats. Powers, defence and health are PlayerStats' totals, which
+/// PlayerStats.RefreshStates works out from Stats and the equipped items.
 /// </summary>
 public class StatsUI : MonoBehaviour
 {
@@ -43,66 +43,36 @@ public class StatsUI : MonoBehaviour
     public void UpdateAttackDefence()
     {
         Item weapon = Inventory.instance.equippedWeapon;
-        Item armor = Inventory.instance.equippedArmor;
-
-        int meleePower = Stats.instance.strength * 2;
-        int rangePower = Stats.instance.dexterity * 2;
-        int magicPower = Stats.instance.wisdom * 2;
-        int totalDefence = Stats.instance.defence;
-
-        if (armor != null)
-        {
-            totalDefence = totalDefence + armor.armorValue;
-            meleePower = meleePower + armor.meleePowerMod;
-            rangePower = rangePower + armor.rangePowerMod;
-            magicPower = magicPower + armor.magicPowerMod;
-        }
+        PlayerStats player = PlayerStats.instance;
 
         int attack = 0;
         if (weapon != null)
         {
-            meleePower = meleePower + weapon.meleePowerMod;
-            rangePower = rangePower + weapon.rangePowerMod;
-            magicPower = magicPower + weapon.magicPowerMod;
-
             if (weapon.itemSubtype == "Range")
             {
-                attack = weapon.attackDamage + rangePower / 4;
+                attack = weapon.attackDamage + player.rangeAttackPower / 4;
             }
             else if (weapon.itemSubtype == "Magic")
             {
-                attack = weapon.attackDamage + magicPower / 8;
+                attack = weapon.attackDamage + player.magicAttackPower / 8;
             }
             else
             {
-                attack = weapon.attackDamage + meleePower / 4;
+                attack = weapon.attackDamage + player.meleeAttackPower / 4;
             }
         }
 
         attackText.text = attack.ToString();
-        defenceText.text = totalDefence.ToString();
+        defenceText.text = player.totalDefence.ToString();
     }
 
-    /// <summary>
-    /// Health is max health plus the equipped items' health modifiers.
-    /// </summary>
     public void UpdateUI()
     {
-        float health = Stats.instance.maxHealth;
-        if (Inventory.instance.equippedWeapon != null)
-        {
-            health = health + Inventory.instance.equippedWeapon.healthMod;
-        }
-        if (Inventory.instance.equippedArmor != null)
-        {
-            health = health + Inventory.instance.equippedArmor.healthMod;
-        }
-
         levelText.text = "Lvl " + Stats.instance.currentLevel;
         experienceText.text = "XP " + Stats.instance.currentExperience;
         statPointsText.text = Stats.instance.statPoints.ToString();
         skillPointsText.text = Stats.instance.skillPoints.ToString();
-        healthText.text = health.ToString();
+        healthText.text = PlayerStats.instance.totalHealth.ToString();
         strengthText.text = Stats.instance.strength.ToString();
         dexterityText.text = Stats.instance.dexterity.ToString();
         wisdomText.text = Stats.instance.wisdom.ToString();

@@ -1218,10 +1218,10 @@ public class UserAuthentication : MonoBehaviour
         PvPManager.instance.fight4Outcome = GameManager.currentCharacterData[49] = matchHistoryStringArray[9];
         PvPManager.instance.fight5Outcome = GameManager.currentCharacterData[50] = matchHistoryStringArray[10];
         PvPManager.instance.fight6Outcome = GameManager.currentCharacterData[51] = matchHistoryStringArray[11];
-        GameManager.currentCharacterData[55] = matchHistoryStringArray[12];
-        PvPManager.instance.totalWins = System.Convert.ToInt32(GameManager.currentCharacterData[55]);
-        GameManager.currentCharacterData[56] = matchHistoryStringArray[13];
-        PvPManager.instance.totalLoses = System.Convert.ToInt32(GameManager.currentCharacterData[56]);
+        GameManager.currentCharacterData[56] = matchHistoryStringArray[12];
+        PvPManager.instance.totalWins = System.Convert.ToInt32(GameManager.currentCharacterData[56]);
+        GameManager.currentCharacterData[57] = matchHistoryStringArray[13];
+        PvPManager.instance.totalLoses = System.Convert.ToInt32(GameManager.currentCharacterData[57]);
 
         PvPManager.instance.UpdateMatchHistory();
     }

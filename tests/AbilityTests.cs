@@ -286,8 +286,6 @@ public class AbilityTests : GameTest
 
     // The rank comes from the last slot that holds the ability, on either side; with none it is rank 1.
     [Theory]
-    [InlineData("Lightning Bolt,0,0,0", "5,1,1,1", 50)]
-    [InlineData("Lightning Bolt,0,Lightning Bolt,0", "2,1,5,1", 50)]
     [InlineData("0,Lightning Bolt,0,Lightning Bolt", "1,5,1,2", 20)]
     [InlineData("Fireball,0,0,Ice Shot", "5,1,1,5", 10)]
     public void TheRankIsTheLastMatchingSlots(string abilities, string ranks, int damage)

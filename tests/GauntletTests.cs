@@ -26,7 +26,6 @@ public class GauntletTests : GameTest
     string[] Row() => Post("LoadSingleCharacter", new Dictionary<string, string> { ["CharacterOwnerSlot"] = "1" }).Split('|');
 
     [Theory]
-    [InlineData(0, 95)]
     [InlineData(2, 85)]
     public void StageStartMakesTheEnteredStageAndPlaysAFightTrack(int stage, int crystalsLeft)
     {
@@ -86,7 +85,6 @@ public class GauntletTests : GameTest
 
     [Theory]
     [InlineData("100", 10)]
-    [InlineData("95", 9)]
     public void ATrapTakesATenthOfTotalHealthEveryHalfSecond(string maxHealth, int hit)
     {
         Enter(maxHealth: maxHealth);

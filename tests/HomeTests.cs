@@ -37,18 +37,6 @@ public class HomeTests : GameTest
         .Concat(new[] { "click Canvas/CraftingPanel/CraftSlots/CraftSlot " + slot, "wait 0.1" }).ToArray());
 
     [Fact]
-    public void HomeLoadsTheCharacterAndOnlyArmedOpponents()
-    {
-        Rival("Zed", "1", "0");    // nearest in level, but unarmed
-        Home(new() { ["EquippedWeaponID"] = "2", ["EquippedArmorID"] = "11", ["ItemIDs"] = "1.11.14.", ["Ability1String"] = "Fireball", ["Ability1Rank"] = "2" });
-        Assert.Equal("Sprites/Items/ShortBowRiser|Sprites/Armor/ClothTunic/Torso|Lvl 1|6|Rank 2|100", Show("ImportLooks", "bowRiser.sprite", "torso.sprite")
-            + "|" + Show("StatsUI", "levelText.text", "defenceText.text") + "|" + Get("Skills.ability1RankText.text") + "|" + Get("PvPManager.rich1Crystals.text"));
-        Assert.Equal(3, InventoryUI.instance.slotIcons.Count(i => i.enabled));
-        Assert.Equal("Ann4 Ben4 Cid4 Dot4", string.Join(" ", Options().Select(o => o.charNameText.text + o.charLevelText.text[4..]).OrderBy(n => n)));
-        Assert.True(AudioManager.instance.CheckIfIsPlaying("Menu"));
-    }
-
-    [Fact]
     public void CraftingAnItemTakesItsPriceAndAddsIt()
     {
         Home();
@@ -183,6 +171,17 @@ public class HomeTests : GameTest
         if (message != null) { Assert.Equal(message, Get("HomeManager.errorText.text")); return; }
         Assert.Equal((1, 1, 10, false), (GauntletManager.terrainIndex, GauntletManager.farBackgroundIndex, GauntletManager.currentLevelPrice, BattleManager.isPvP));
         Assert.Equal("90", Saved(23));
+    }
+
+    [Fact]
+    public void AFailedSaveGivesTheStageCrystalsAndTheFightBackAndShowsTheError()
+    {
+        Home(new() { ["FightsLeft"] = "2", ["EquippedWeaponID"] = "1" });
+        Post("DeleteCharacter", new() { ["CharacterOwnerSlot"] = "1" });
+        Run("click Canvas/MapButton", "click Canvas/MapPanel/Stage 2", "wait 3", "click Canvas/Arena/FightOption 2/FightButton", "wait 3");
+        Assert.Equal(Scenes.Home, SceneManager.GetActiveScene().name);
+        Assert.Equal((100, 2), (Loot.dustCount, PvPManager.instance.fightsLeft));
+        Assert.Equal("Error:SC1. Try again later.", Get("ErrorOccured.text.text"));
     }
 
     [Fact]

@@ -123,6 +123,7 @@ public class SignInAndCharacterTests : GameTest
         Assert.Equal(5, Assert.Single(Inventory.instance.items).ID);
         Assert.Equal(("Bomb", 2), (Skills.instance.learnedAbilities[0].name, Skills.instance.abilityRanks[0]));
         Assert.Equal(("Bomb", 2), (EquippedAbilities.equippedAbility1.name, EquippedAbilities.ability1rank));
+        Assert.Equal("Lvl 4|42|Rank 2", Get("StatsUI.levelText.text") + "|" + Get("StatsUI.crystalsText.text") + "|" + Get("Skills.ability1RankText.text"));
     }
 
     static (string name, string level) ReadSlot(int slot)

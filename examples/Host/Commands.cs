@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The host's commands: wait, call, click, type, get and screen (shared/DESIGN.md).
+// The host's commands: wait, call, click, type, get and screen (see the README).
 public static class Commands
 {
     public static void Execute(string line, TextWriter output)

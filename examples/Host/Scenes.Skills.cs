@@ -18,7 +18,8 @@ public static partial class Scenes
         iceShot.arrow = iceShot.gameObject.AddComponent<SpriteRenderer>();
         Skill<IceShot>("Ice Shot").iceShotPrefab = iceShot.gameObject;
 
-        // The glacial shot's clips move it to the other side and hit there.
+        // The glacial shot stays where it is cast (no clip moves it here): its clips' event hits the target
+        // 0.8 s later, and its hit shows at the caster. Having no "Projectile" tag, a Wall doesn't stop it.
         GlacialShotBehaviour glacialShot = Spawn<GlacialShotBehaviour>("GlacialShotProjectile", true, false);
         glacialShot.hitPrefab = Hit("GlacialShot");
         glacialShot.arrow = glacialShot.gameObject.AddComponent<SpriteRenderer>();

@@ -17,7 +17,6 @@ namespace Google
         public string DisplayName { get; set; }
         public string Email { get; set; }
         public string IdToken { get; set; }
-        public string UserId { get; set; }
     }
 
     public class GoogleSignIn
@@ -36,8 +35,7 @@ namespace Google
             {
                 DisplayName = email.Split('@')[0],
                 Email = email,
-                IdToken = "token:" + email,
-                UserId = "google-" + email
+                IdToken = "token:" + email
             };
             return Task.FromResult(user);
         }

@@ -17,10 +17,9 @@ namespace UnityEngine
         [NonSerialized] internal readonly long id = ++ids;
 
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         internal virtual Vector2 Size => Vector2.zero;
-        internal Vector2 Center => (Vector2)transform.position + offset;
+        internal Vector2 Center => transform.position;
 
         // The nearest body up the parent chain.
         public Rigidbody2D attachedRigidbody
@@ -44,9 +43,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Transform transform { get; internal set; }
     }
 
     static class Physics2D
@@ -118,9 +114,6 @@ namespace UnityEngine
                     EngineLoop.SendMessage(self.go, "OnCollision" + phase + "2D", new Collision2D
                     {
                         gameObject = other.go,
-                        collider = other,
-                        rigidbody = other.attachedRigidbody,
-                        transform = other.transform,
                     }, true);
             }
         }

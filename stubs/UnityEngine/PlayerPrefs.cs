@@ -33,12 +33,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key);
 
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => Values.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0);
-        public static float GetFloat(string key, float defaultValue) => Values.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Values.strings.TryGetValue(key, out string v) ? v : defaultValue;
+        public static int GetInt(string key) => Values.ints.TryGetValue(key, out int v) ? v : 0;
+        public static float GetFloat(string key) => Values.floats.TryGetValue(key, out float v) ? v : 0;
+        public static string GetString(string key) => Values.strings.TryGetValue(key, out string v) ? v : "";
 
         public static void SetInt(string key, int value)
         {
@@ -69,7 +66,7 @@ namespace UnityEngine
             Values.strings.Remove(key);
         }
 
-        public static void Save()
+        static void Save()
         {
             string dir = Path.GetDirectoryName(Path.GetFullPath(file));
             Directory.CreateDirectory(dir);

@@ -22,7 +22,6 @@ namespace UnityEngine
 
         // The response body; empty on any failure.
         public string text { get; } = "";
-        public string error { get; }
 
         public WWW(string url, WWWForm form)
         {
@@ -31,13 +30,10 @@ namespace UnityEngine
                 using var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) };
                 using HttpResponseMessage response = client.Send(request);
                 using var reader = new StreamReader(response.Content.ReadAsStream());
-                string body = reader.ReadToEnd();
-                if (response.IsSuccessStatusCode) text = body;
-                else error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                if (response.IsSuccessStatusCode) text = reader.ReadToEnd();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                error = e.Message;
             }
         }
     }
