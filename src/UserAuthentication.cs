@@ -127,7 +127,7 @@ public class UserAuthentication : MonoBehaviour
         GoogleSignIn.Configuration.UseGameSignIn = false;
         GoogleSignIn.Configuration.RequestIdToken = true;
         GoogleSignIn.Configuration.RequestEmail = true;
-        GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnGoogleAuthFinished);
+        GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnGoogleAuthFinished, TaskScheduler.FromCurrentSynchronizationContext());
         SetStatusText("Signing In...");
     }
 
@@ -193,7 +193,7 @@ public class UserAuthentication : MonoBehaviour
                 else
                 {
                     signInCompleted.SetResult(authTask.Result);
-                    FirebaseUser firebaseUser = authTask.Result;
+                    firebaseUser = authTask.Result;
                     Debug.Log("Firebase Sign In Completed Successfully.");
                     SetStatusText("Logging In...");
                     Debug.Log("User Name: " + firebaseUser.DisplayName + " |  Firebase UserID: " + firebaseUser.UserId);
@@ -201,7 +201,7 @@ public class UserAuthentication : MonoBehaviour
 
                     return;
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
         else
         {
@@ -212,7 +212,7 @@ public class UserAuthentication : MonoBehaviour
 
     public void ShowFirebaseUserDisplayName()
     {
-        if (firebaseAuth == null)
+        if (firebaseAuth == null || firebaseAuth.CurrentUser == null)
         {
             Debug.Log("No Firebase User Signed In.");
             SetStatusText("No Firebase User Signed In");
@@ -225,7 +225,7 @@ public class UserAuthentication : MonoBehaviour
 
     public void ShowFirebaseUserID()
     {
-        if (firebaseAuth == null)
+        if (firebaseAuth == null || firebaseAuth.CurrentUser == null)
         {
             Debug.Log("No Firebase User Signed In.");
             SetStatusText("No Firebase User Signed In");
@@ -238,7 +238,7 @@ public class UserAuthentication : MonoBehaviour
 
     public void ShowFirebaseUserEmail()
     {
-        if (firebaseAuth == null)
+        if (firebaseAuth == null || firebaseAuth.CurrentUser == null)
         {
             Debug.Log("No Firebase User Signed In.");
             SetStatusText("No Firebase User Signed In");
@@ -266,7 +266,7 @@ public class UserAuthentication : MonoBehaviour
                 Debug.Log("Could not resolve all Firebase dependencies: " + dependencyStatus);
                 SetStatusText("Connection error.");
             }
-        });
+        }, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     public void InitializeRemoteConfig()
@@ -281,7 +281,7 @@ public class UserAuthentication : MonoBehaviour
     public Task FetchDataAsyncTask()
     {
         Task fetchTask = FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-        return fetchTask.ContinueWith(FetchComplete);
+        return fetchTask.ContinueWith(FetchComplete, TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     public void FetchComplete(Task fetchTask)
@@ -422,7 +422,7 @@ public class UserAuthentication : MonoBehaviour
 
                     return;
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
     }
 
@@ -555,9 +555,10 @@ public class UserAuthentication : MonoBehaviour
         WWW www = new WWW(dbIp + "UserCharactersCheck.php", form);
         yield return www;
 
-        if(www.text == string.Empty)
+        if(www.text == string.Empty || www.text.Split('%').Length < 4)
         {
             Instantiate(errorOccuredPrefab);
+            Transition.TransitionOpen();
             yield break;
         }
         string[] allCharDataArray = www.text.Split('%');
@@ -964,9 +965,10 @@ public class UserAuthentication : MonoBehaviour
 
         WWW www = new WWW(dbIp + "UserCharactersCheck.php", form);
         yield return www;
-        if (www.text == string.Empty)
+        if (www.text == string.Empty || www.text.Split('%').Length < 4)
         {
             Instantiate(errorOccuredPrefab);
+            Destroy(actionInProgress);
             yield break;
         }
         string[] allCharDataArray = www.text.Split('%');
@@ -1121,6 +1123,12 @@ public class UserAuthentication : MonoBehaviour
         Debug.Log("GetOpponents returned: " + www.text);
 
         string[] allCharDataArray = www.text.Split('%');
+        if (allCharDataArray.Length < 4)
+        {
+            Instantiate(errorOccuredPrefab);
+            Destroy(actionInProgress);
+            yield break;
+        }
 
         string option1String = allCharDataArray[0];
         string option2String = allCharDataArray[1];
@@ -1205,6 +1213,10 @@ public class UserAuthentication : MonoBehaviour
 
         Debug.Log(www.text);
         string[] matchHistoryStringArray = www.text.Split('|');
+        if (matchHistoryStringArray.Length < 14)
+        {
+            yield break;
+        }
 
         PvPManager.instance.fight1OpponentName = GameManager.currentCharacterData[40] = matchHistoryStringArray[0];
         PvPManager.instance.fight2OpponentName = GameManager.currentCharacterData[41] = matchHistoryStringArray[1];

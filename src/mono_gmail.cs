@@ -23,14 +23,14 @@ public class mono_gmail : MonoBehaviour
 
     public void SendEmail()
     {
-        MailMessage mail = new MailMessage();
+        using MailMessage mail = new MailMessage();
 
         mail.From = new MailAddress("bugreports@mail.example");
         mail.To.Add("bugreports@mail.example");
         mail.Subject = "Bug Report";
         mail.Body = ReportBug.instance.inputfield.text;
 
-        SmtpClient smtpServer = new SmtpClient(smtpHost);
+        using SmtpClient smtpServer = new SmtpClient(smtpHost);
         smtpServer.Port = smtpPort;
         smtpServer.Credentials = new System.Net.NetworkCredential("bugreports@mail.example", "YOUR_SMTP_PASSWORD") as ICredentialsByHost;
         smtpServer.EnableSsl = true;

@@ -153,6 +153,15 @@ public class HomeTests : GameTest
         Assert.Equal(0, PvPManager.instance.adsWatchedProgress);
     }
 
+    [Fact]
+    public void OpponentsWithNoAnswerShowTheErrorAndFreeTheScreen()
+    {
+        Home();
+        EngineLoop.Do(() => UserAuthentication.instance.dbIp = "http://127.0.0.1:" + FreePort() + "/");
+        Run("call UserAuthentication.DBGetOpponents 1", "wait 1");
+        Assert.Equal((1, 0), (EngineLoop.Objects.Count(o => o.name == "ErrorOccured(Clone)"), EngineLoop.Objects.Count(o => o.name == "ActionInProgress(Clone)")));
+    }
+
     [Theory]
     [InlineData("100", "1", Scenes.Gauntlet, 90, null)]
     [InlineData("9", "1", Scenes.Home, 9, "Not enough crystals.")]

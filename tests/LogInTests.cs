@@ -126,6 +126,17 @@ public class SignInAndCharacterTests : GameTest
         Assert.Equal("Lvl 4|42|Rank 2", Get("StatsUI.levelText.text") + "|" + Get("StatsUI.crystalsText.text") + "|" + Get("Skills.ability1RankText.text"));
     }
 
+    [Fact]
+    public void WhenTheServerStopsAnsweringTheListShowsTheErrorAndFreesTheScreen()
+    {
+        StartLogIn();
+        Run("call UserAuthentication.DBConnect", "wait 0.5");
+        EngineLoop.Do(() => UserAuthentication.instance.dbIp = "http://127.0.0.1:" + FreePort() + "/");
+        Run("wait 3", "call UserAuthentication.DBRefreshUserCharacters", "wait 1");
+        Assert.Equal("OpenTransition", Transition.anim.state);
+        Assert.Equal((2, 0), (EngineLoop.Objects.Count(o => o.name == "ErrorOccured(Clone)"), EngineLoop.Objects.Count(o => o.name == "ActionInProgress(Clone)")));
+    }
+
     static (string name, string level) ReadSlot(int slot)
     {
         CharacterSlot panel = GameObject.Find("Canvas/Character Panel " + slot).GetComponent<CharacterSlot>();

@@ -373,8 +373,19 @@ namespace UnityEngine
             public void Pump()
             {
                 thread = Thread.CurrentThread;
-                while (queue.TryDequeue(out Task task)) TryExecuteTask(task);
+                SynchronizationContext previous = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(context);
+                try { while (queue.TryDequeue(out Task task)) TryExecuteTask(task); }
+                finally { SynchronizationContext.SetSynchronizationContext(previous); }
             }
+        }
+
+        // The engine's main-thread context: what is posted to it runs on the loop.
+        static readonly LoopContext context = new LoopContext();
+
+        sealed class LoopContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => factory.StartNew(() => d(state));
         }
     }
 }
