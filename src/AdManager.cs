@@ -8,13 +8,14 @@ public class AdManager : MonoBehaviour
     private RewardBasedVideoAd rewardBasedVideoAd;
 
     /// <summary>
-    /// A duplicate keeps running without becoming the instance and is not destroyed.
+    /// A duplicate is destroyed, so the ad's handlers are attached once.
     /// </summary>
     private void Awake()
     {
         if (instance != null)
         {
             Debug.Log("More than one instance of AdManager found!");
+            Destroy(gameObject);
             return;
         }
 

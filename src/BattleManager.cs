@@ -74,10 +74,9 @@ public class BattleManager : MonoBehaviour
         // Pve fight
         if (isPvP == false)
         {
-            // The terrain index is read from the far background index, and the enemy index from
-            // the terrain index.
+            // The enemy index is the stage's, read from the terrain index.
             farBackgroundIndex = GauntletManager.farBackgroundIndex;
-            terrainIndex = GauntletManager.farBackgroundIndex;
+            terrainIndex = GauntletManager.terrainIndex;
             currentEnemyIndex = GauntletManager.terrainIndex;
 
             currentFarBackground = farBackgroundPrefabs[farBackgroundIndex];

@@ -140,6 +140,7 @@ public class Enemy : MonoBehaviour
 
     [Header("Stun Stuffs")]
     public GameObject stunPrefab;
+    private int stuns;
 
     [Header("Status")]
     public float attackCooldown = 3f;
@@ -381,7 +382,7 @@ public class Enemy : MonoBehaviour
 
         if (attackCooldown <= 0)
         {
-            if (PlayerStats.instance.isAlive && canAttack)
+            if (PlayerStats.instance.isAlive && PlayerStats.instance.isEnemyAlive && canAttack)
             {
                 if (weapon.itemSubtype == "Melee")
                 {
@@ -547,7 +548,7 @@ public class Enemy : MonoBehaviour
             {
                 yield return new WaitUntil(() => canAttack == true);
             }
-            if (PlayerStats.instance.isAlive)
+            if (PlayerStats.instance.isAlive && PlayerStats.instance.isEnemyAlive)
             {
                 ability1.skill.EnemyEffect();
 
@@ -587,7 +588,7 @@ public class Enemy : MonoBehaviour
                 yield return new WaitUntil(() => canAttack == true);
             }
 
-            if (PlayerStats.instance.isAlive)
+            if (PlayerStats.instance.isAlive && PlayerStats.instance.isEnemyAlive)
             {
                 ability2.skill.EnemyEffect();
 
@@ -622,7 +623,7 @@ public class Enemy : MonoBehaviour
             {
                 yield return new WaitUntil(() => canAttack == true);
             }
-            if (PlayerStats.instance.isAlive)
+            if (PlayerStats.instance.isAlive && PlayerStats.instance.isEnemyAlive)
             {
                 ability3.skill.EnemyEffect();
 
@@ -656,7 +657,7 @@ public class Enemy : MonoBehaviour
             {
                 yield return new WaitUntil(() => canAttack == true);
             }
-            if (PlayerStats.instance.isAlive)
+            if (PlayerStats.instance.isAlive && PlayerStats.instance.isEnemyAlive)
             {
                 ability4.skill.EnemyEffect();
 
@@ -721,18 +722,22 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// The duration is written to the prefab asset after spawning, so the spawned copy keeps the
-    /// prefab's earlier value. Overlapping stuns end when the first one finishes.
+    /// The duration is written to the spawned stun. Overlapping stuns end when the last one
+    /// finishes.
     /// </summary>
     public IEnumerator StunEnemyCoroutine(float _duration)
     {
+        stuns++;
         canAttack = false;
-        Instantiate(stunPrefab, new Vector2(420, 60), Quaternion.identity);
+        GameObject stun = Instantiate(stunPrefab, new Vector2(420, 60), Quaternion.identity);
 
         AudioManager.instance.Play("Stun");
 
-        stunPrefab.GetComponent<Stun>().duration = _duration;
+        stun.GetComponent<Stun>().duration = _duration;
         yield return new WaitForSeconds(_duration);
-        canAttack = true;
+        if (--stuns == 0)
+        {
+            canAttack = true;
+        }
     }
 }

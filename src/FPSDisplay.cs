@@ -10,6 +10,7 @@ public class FPSDisplay : MonoBehaviour
         if (instance != null)
         {
             Debug.Log("More than one instance of FPSDisplay found!");
+            Destroy(gameObject);
             return;
         }
 

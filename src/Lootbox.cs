@@ -61,6 +61,8 @@ public class Lootbox : MonoBehaviour
             }
             else
             {
+                lootNumber.SetActive(false);
+                lootAlreadyLooted.SetActive(false);
                 betterLuckNextTime.SetActive(true);
 
             }

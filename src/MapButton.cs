@@ -36,6 +36,10 @@ public class MapButton : MonoBehaviour
             {
                 gameObject.GetComponent<Button>().interactable = true;
 
+                star1bg.enabled = true;
+                star2bg.enabled = true;
+                star3bg.enabled = true;
+
                 switch (Stats.instance.mapStars[mapIndex])
                 {
                     case 0:
@@ -69,8 +73,7 @@ public class MapButton : MonoBehaviour
             }
             else
             {
-                // Locked levels hide the star backgrounds too. The unlocked branch never turns
-                // them back on.
+                // Locked levels hide the star backgrounds too; the unlocked branch shows them.
                 gameObject.GetComponent<Button>().interactable = false;
 
                 star1.enabled = false;

@@ -85,12 +85,14 @@ public class OldEnemy : MonoBehaviour
 
     [Header("Stun Stuffs")]
     public GameObject stunPrefab;
+    private int stuns;
 
     [Header("Stats")]
     public float attackCooldown = 3f;
 
     public bool canDie = true;
     public bool canAttack = true;
+    private bool ability1Running, ability2Running;
 
     /// <summary>
     /// Keeps the first instance as the static reference; a second one logs and stays unregistered,
@@ -323,6 +325,7 @@ public class OldEnemy : MonoBehaviour
     {
         // Waits half a second, casts, then waits the full base cooldown. The loop ends once the
         // phase flag is cleared, the player dies, or attacks are blocked, for example by a stun.
+        ability1Running = true;
         while (phase1 && PlayerStats.instance.isAlive && canAttack)
         {
             yield return new WaitForSeconds(0.5f);
@@ -330,12 +333,14 @@ public class OldEnemy : MonoBehaviour
             anim.SetTrigger("CastTrigger");
             yield return new WaitForSeconds(ability1.baseCooldown);
         }
+        ability1Running = false;
         yield return null;
     }
 
     // Enemy ability second coroutine
     public IEnumerator Ability2()
     {
+        ability2Running = true;
         while (phase2 && PlayerStats.instance.isAlive && canAttack)
         {
             yield return new WaitForSeconds(0.5f);
@@ -343,6 +348,7 @@ public class OldEnemy : MonoBehaviour
             anim.SetTrigger("CastTrigger");
             yield return new WaitForSeconds(ability2.baseCooldown);
         }
+        ability2Running = false;
         yield return null;
     }
 
@@ -378,20 +384,31 @@ public class OldEnemy : MonoBehaviour
     // Enemy stunned coroutine
     public IEnumerator StunEnemyCoroutine(float _duration)
     {
+        stuns++;
         canAttack = false;
 
-        // The stun visual is placed at a fixed screen position on the enemy's side. The duration
-        // is written to the prefab asset, not to the new instance, so it takes effect on later
-        // spawns.
-        Instantiate(stunPrefab, new Vector2(420, 60), Quaternion.identity);
-        stunPrefab.GetComponent<Stun>().duration = _duration;
+        // The stun visual is placed at a fixed screen position on the enemy's side, with this
+        // stun's duration.
+        GameObject stun = Instantiate(stunPrefab, new Vector2(420, 60), Quaternion.identity);
+        stun.GetComponent<Stun>().duration = _duration;
 
         yield return new WaitForSeconds(_duration);
 
+        // Overlapping stuns end when the last one does.
+        if (--stuns > 0)
+        {
+            yield break;
+        }
         canAttack = true;
-        // Ability loops stop while attacks are blocked. Both loops are restarted here even if
-        // their ability is null or its phase has not begun.
-        StartCoroutine(Ability1());
-        StartCoroutine(Ability2());
+        // Ability loops stop while attacks are blocked. A started loop that has ended is
+        // restarted here; one still waiting out its cooldown goes on by itself.
+        if (ability1CoroutineStarted && !ability1Running)
+        {
+            StartCoroutine(Ability1());
+        }
+        if (ability2CoroutineStarted && !ability2Running)
+        {
+            StartCoroutine(Ability2());
+        }
     }
 }

@@ -70,6 +70,7 @@ public class Player : MonoBehaviour
 
     [Header("Stun Stuffs")]
     public GameObject stunPrefab;
+    private int stuns;
 
     /// <summary>
     /// Only the first Player registers as the static instance.
@@ -381,15 +382,19 @@ public class Player : MonoBehaviour
     // Player stunned coroutine
     public IEnumerator StunPlayerCoroutine(float _duration)
     {
+        stuns++;
         PlayerStats.instance.canAttack = false;
 
-        // The duration is written to the prefab asset, not to the instance just spawned.
-        Instantiate(stunPrefab, new Vector2(-420, 60), Quaternion.identity);
+        GameObject stun = Instantiate(stunPrefab, new Vector2(-420, 60), Quaternion.identity);
         AudioManager.instance.Play("Stun");
-        stunPrefab.GetComponent<Stun>().duration = _duration;
+        stun.GetComponent<Stun>().duration = _duration;
 
         yield return new WaitForSeconds(_duration);
-        PlayerStats.instance.canAttack = true;
+        // Overlapping stuns end when the last one does.
+        if (--stuns == 0)
+        {
+            PlayerStats.instance.canAttack = true;
+        }
     }
 
     public IEnumerator SlowMo()

@@ -72,9 +72,8 @@ public class WallBehaviour : MonoBehaviour
         if (owner == "Player")
         {
 
-            // Assumes every collider has a parent, so a root-level collider entering the trigger
-            // would throw before the tag check.
-            if (collision.transform.parent.name == "Enemy" && collision.gameObject.tag == "Projectile")
+            // A root-level collider has no parent and is no side's projectile.
+            if (collision.transform.parent != null && collision.transform.parent.name == "Enemy" && collision.gameObject.tag == "Projectile")
             {
                 Destroy(collision.gameObject);
                 Debug.Log("Destroy collision.");
@@ -82,7 +81,7 @@ public class WallBehaviour : MonoBehaviour
         }
         else if (owner == "Enemy")
         {
-            if (collision.transform.parent.name == "Player" && collision.gameObject.tag == "Projectile")
+            if (collision.transform.parent != null && collision.transform.parent.name == "Player" && collision.gameObject.tag == "Projectile")
             {
                 Destroy(collision.gameObject);
                 Debug.Log("Destroy collision.");

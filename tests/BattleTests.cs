@@ -121,11 +121,11 @@ public class BattleTests : GameTest
     public void AStunnedSideDoesNotAttackForTheDuration(string side, string trigger, float x)
     {
         ToBattle(1, "EquippedWeaponID=1");
-        Run("wait 3.5", "call " + side + ".Stun" + side + " 3", "wait 0.1");
+        Run("wait 3.5", "call " + side + ".Stun" + side + " 2", "wait 0.1");
         Animator anim = side == "Player" ? Me.anim : E.anim;
         int attacks = Count(anim, trigger);
         Assert.Equal(x, GameObject.Find("Stun(Clone)").transform.position.x);
-        Run("wait 2.8");
+        Run("wait 1.8");
         Assert.Equal(attacks, Count(anim, trigger));
         Run("wait 0.2");
         Assert.True(Count(anim, trigger) == attacks + 1 && GameObject.Find("Stun(Clone)") == null);
@@ -146,7 +146,11 @@ public class BattleTests : GameTest
     {
         Win(0, "Progress=" + progress, "MapStars=" + stars);
         Assert.Equal((true, false), (GameObject.Find("Canvas/Lootbox Parent") != null, PauseMenu.instance.pauseButton.interactable));
+        Animator anim = E.anim;
+        int attacks = Count(anim, "AttackTrigger");
+        EngineLoop.Do(() => E.attackCooldown = 0.1f);    // runs out during its death clip
         Run("wait 1");
+        Assert.Equal(attacks, Count(anim, "AttackTrigger"));
         int dust = Loot.dustCount;
         EngineLoop.Do(() => P.currentHealth = health);
         Assert.True(Enemy.instance == null);

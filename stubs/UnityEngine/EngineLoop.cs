@@ -104,6 +104,7 @@ namespace UnityEngine
 
             DestroyDue();
             SceneManager.LoadPending();
+            DestroyDue();    // what the new scene's Awake destroyed goes before its Start, as in the engine
         }
 
         static List<MonoBehaviour> Behaviours() => Active<MonoBehaviour>();
