@@ -50,9 +50,8 @@ public class Inventory : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads GameManager.currentCharacterData (its field order is in stubs/GameServer/Server.cs) into
-    /// Stats, Loot, Inventory, Skills, EquippedAbilities, PvPManager and PlayerStats, undoing
-    /// PlayerData's encodings. Items and abilities load by ID and name; "0" means none.
+    /// Reads GameManager.currentCharacterData into Stats, Loot, Inventory, Skills,
+    /// EquippedAbilities, PvPManager and PlayerStats, undoing PlayerData's encodings. Items and abilities load by ID and name; "0" means none.
     /// </summary>
     public void ConvertAndLoadAllData()
     {

@@ -90,8 +90,7 @@ public class RazorBehaviour : MonoBehaviour
             // occurs after 0.15s.
             if (tickTimer >= 0.15)
             {
-                // The enemy adds a quarter of melee power, while the player adds only a tenth
-                // (line 472).
+                // The enemy adds a quarter of melee power, while the player adds only a tenth.
                 PlayerStats.instance.TakeDamage(Razor.damage[rank] + (Enemy.instance.meleeAttackPower / 4), false);
                 // The hit effect is offset 100 units toward the target's side and upward.
                 GameObject newHit = Instantiate(hitPrefab, new Vector2(transform.position.x-100, transform.position.y+100), Quaternion.identity);
