@@ -510,7 +510,7 @@ public class Enemy : MonoBehaviour
             UsePotion();
         }
 
-        GameObject dmgText = (GameObject)Instantiate(dmgPrefab);
+        GameObject dmgText = Instantiate(dmgPrefab);
         dmgText.transform.position = GameObject.FindGameObjectWithTag("Enemy").transform.position + new Vector3(0, 220f, 0);
         dmgText.transform.GetComponent<DmgText>().SetDamageText(damageReduction);
     }

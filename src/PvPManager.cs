@@ -177,7 +177,7 @@ public class PvPManager : MonoBehaviour
     public void AdsWatchedIncrement()
     {
         adsWatchedProgress++;
-        adProgress.fillAmount = (float)adsWatchedProgress / 3f;
+        adProgress.fillAmount = adsWatchedProgress / 3f;
         adProgressText.text = adsWatchedProgress + "/3";
         SaveAdTimers();
     }
@@ -277,7 +277,7 @@ public class PvPManager : MonoBehaviour
         if (PlayerPrefs.HasKey(GameManager.currentCharacterSlot + "adprogress"))
         {
             adsWatchedProgress = PlayerPrefs.GetInt(GameManager.currentCharacterSlot + "adprogress");
-            adProgress.fillAmount = (float)adsWatchedProgress / 3f;
+            adProgress.fillAmount = adsWatchedProgress / 3f;
             adProgressText.text = adsWatchedProgress + "/3";
         }
         else

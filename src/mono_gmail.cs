@@ -32,7 +32,7 @@ public class mono_gmail : MonoBehaviour
 
         using SmtpClient smtpServer = new SmtpClient(smtpHost);
         smtpServer.Port = smtpPort;
-        smtpServer.Credentials = new System.Net.NetworkCredential("bugreports@mail.example", "YOUR_SMTP_PASSWORD") as ICredentialsByHost;
+        smtpServer.Credentials = new System.Net.NetworkCredential("bugreports@mail.example", "YOUR_SMTP_PASSWORD");
         smtpServer.EnableSsl = true;
         ServicePointManager.ServerCertificateValidationCallback = delegate (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
         smtpServer.Send(mail);
