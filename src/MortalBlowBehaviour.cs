@@ -97,11 +97,11 @@ public class MortalBlowBehaviour : MonoBehaviour
     {
         if (owner == "Enemy")
         {
-            GameObject newHit = Instantiate(hitPrefab, new Vector2(transform.position.x, transform.position.y + 50), Quaternion.identity);
+            Instantiate(hitPrefab, new Vector2(transform.position.x, transform.position.y + 50), Quaternion.identity);
         }
         else
         {
-            GameObject newHit = Instantiate(hitPrefab, new Vector2(transform.position.x, transform.position.y + 50), Quaternion.Euler(0, 180, 0));
+            Instantiate(hitPrefab, new Vector2(transform.position.x, transform.position.y + 50), Quaternion.Euler(0, 180, 0));
         }
     }
 }

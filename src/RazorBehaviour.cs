@@ -93,7 +93,7 @@ public class RazorBehaviour : MonoBehaviour
                 // The enemy adds a quarter of melee power, while the player adds only a tenth.
                 PlayerStats.instance.TakeDamage(Razor.damage[rank] + (Enemy.instance.meleeAttackPower / 4), false);
                 // The hit effect is offset 100 units toward the target's side and upward.
-                GameObject newHit = Instantiate(hitPrefab, new Vector2(transform.position.x-100, transform.position.y+100), Quaternion.identity);
+                Instantiate(hitPrefab, new Vector2(transform.position.x-100, transform.position.y+100), Quaternion.identity);
                 tickTimer = 0;
             }
         }
@@ -102,7 +102,7 @@ public class RazorBehaviour : MonoBehaviour
             if (tickTimer >= 0.15)
             {
                 Enemy.instance.TakeDamage(Razor.damage[rank] + (PlayerStats.instance.meleeAttackPower / 10), false);
-                GameObject newHit = Instantiate(hitPrefab, new Vector2(transform.position.x + 100, transform.position.y + 100), Quaternion.Euler(0, 180, 0));
+                Instantiate(hitPrefab, new Vector2(transform.position.x + 100, transform.position.y + 100), Quaternion.Euler(0, 180, 0));
                 tickTimer = 0;
             }
         }
@@ -115,11 +115,11 @@ public class RazorBehaviour : MonoBehaviour
     {
         if (owner == "Enemy")
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.identity);
+            Instantiate(hitPrefab, transform.position, Quaternion.identity);
         }
         else
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
+            Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
         }
     }
 }

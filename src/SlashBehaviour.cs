@@ -60,11 +60,11 @@ public class SlashBehaviour : MonoBehaviour
     {
         if (owner == "Enemy")
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.identity);
+            Instantiate(hitPrefab, transform.position, Quaternion.identity);
         }
         else
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
+            Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
         }
     }
 }

@@ -112,11 +112,11 @@ public class StunShotBehaviour : MonoBehaviour
     {
         if (owner == "Enemy")
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
+            Instantiate(hitPrefab, transform.position, Quaternion.Euler(0, 180, 0));
         }
         else
         {
-            GameObject newHit = Instantiate(hitPrefab, transform.position, Quaternion.identity);
+            Instantiate(hitPrefab, transform.position, Quaternion.identity);
         }
     }
 }

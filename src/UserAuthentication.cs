@@ -1078,8 +1078,7 @@ public class UserAuthentication : MonoBehaviour
         Debug.Log("LoadSingleCharacter returned: " + www.text);
         if (www.text != string.Empty && www.text != "LSC1" && www.text != "LSC2" && www.text != "LSC3" && www.text != "LSC4" && www.text != "LSC5" && www.text != "LSC6" && www.text != "LSC7")
         {
-            string[] resultsArray = www.text.Split('|');
-            GameManager.currentCharacterData = resultsArray;
+            GameManager.currentCharacterData = www.text.Split('|');
 
             Inventory.instance.ConvertAndLoadAllData();
             ImportLooks.instance.UpdateItems();
