@@ -84,30 +84,30 @@ public class AudioManager : MonoBehaviour
 
     public void StopBackgroundMusic()
     {
-        Sound s1 = Array.Find(sounds, sound => sound.name == "Menu");
-        Sound s2 = Array.Find(sounds, sound => sound.name == "Fight1");
-        Sound s3 = Array.Find(sounds, sound => sound.name == "Fight2");
-        Sound s4 = Array.Find(sounds, sound => sound.name == "Fight3");
-        Sound s5 = Array.Find(sounds, sound => sound.name == "Fight4");
-        if (s1.source.isPlaying)
+        Sound menuMusic = Array.Find(sounds, sound => sound.name == "Menu");
+        Sound fight1Music = Array.Find(sounds, sound => sound.name == "Fight1");
+        Sound fight2Music = Array.Find(sounds, sound => sound.name == "Fight2");
+        Sound fight3Music = Array.Find(sounds, sound => sound.name == "Fight3");
+        Sound fight4Music = Array.Find(sounds, sound => sound.name == "Fight4");
+        if (menuMusic.source.isPlaying)
         {
-            s1.source.Stop();
+            menuMusic.source.Stop();
         }
-        if (s2.source.isPlaying)
+        if (fight1Music.source.isPlaying)
         {
-            s2.source.Stop();
+            fight1Music.source.Stop();
         }
-        if (s3.source.isPlaying)
+        if (fight2Music.source.isPlaying)
         {
-            s3.source.Stop();
+            fight2Music.source.Stop();
         }
-        if (s4.source.isPlaying)
+        if (fight3Music.source.isPlaying)
         {
-            s4.source.Stop();
+            fight3Music.source.Stop();
         }
-        if (s5.source.isPlaying)
+        if (fight4Music.source.isPlaying)
         {
-            s5.source.Stop();
+            fight4Music.source.Stop();
         }
     }
 

@@ -21,8 +21,8 @@ public class Iceblock : Skill
 
     public override void EnemyEffect()
     {
-        GameObject player = GameObject.FindGameObjectWithTag("Enemy");
-        GameObject iceblock = Instantiate(iceblockPrefab, player.transform.position + iceblockTransform,Quaternion.Euler(0,180,0));
-        iceblock.transform.parent = player.transform;
+        GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
+        GameObject iceblock = Instantiate(iceblockPrefab, enemy.transform.position + iceblockTransform,Quaternion.Euler(0,180,0));
+        iceblock.transform.parent = enemy.transform;
     }
 }

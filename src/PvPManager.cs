@@ -617,7 +617,7 @@ public class PvPManager : MonoBehaviour
     public void SetSecondsUntilFullFights()
     {
         int timerCalc;
-        int minuteCalc;
+        int hourCalc;
 
         if (currentTimer == 3600)
         {
@@ -630,14 +630,14 @@ public class PvPManager : MonoBehaviour
 
         if (fightsLeft >= 4)
         {
-            minuteCalc = 0;
+            hourCalc = 0;
         }
         else
         {
-            minuteCalc = 4 - fightsLeft;
+            hourCalc = 4 - fightsLeft;
         }
 
-        secondsUntilFullFights = timerCalc + (minuteCalc * 3600);
+        secondsUntilFullFights = timerCalc + (hourCalc * 3600);
     }
 
     public void TimerDecrementBy5()
