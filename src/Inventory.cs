@@ -51,7 +51,8 @@ public class Inventory : MonoBehaviour
 
     /// <summary>
     /// Reads GameManager.currentCharacterData into Stats, Loot, Inventory, Skills,
-    /// EquippedAbilities, PvPManager and PlayerStats, undoing PlayerData's encodings. Items and abilities load by ID and name; "0" means none.
+    /// EquippedAbilities, PvPManager and PlayerStats, undoing PlayerData's encodings. Items and
+    /// abilities load by ID and name; "0" means none.
     /// </summary>
     public void ConvertAndLoadAllData()
     {
